@@ -1,0 +1,28 @@
+using System;
+using System.Web;
+using System.Web.Security;
+using System.Web.UI;
+using System.Web.UI.HtmlControls;
+using System.Web.UI.WebControls;
+using System.Web.UI.WebControls.WebParts;
+
+using System.Web.SessionState;
+
+namespace Book
+{
+    public class Logout : System.Web.UI.Page
+    {
+        protected System.Web.UI.HtmlControls.HtmlForm form1;
+        protected void Page_Load(object sender, EventArgs e)
+       {
+           try
+           {
+               UsersHelper.Logout();
+           }
+           catch
+           { 
+           }
+            Response.Redirect("default.aspx");
+        }
+    }
+}

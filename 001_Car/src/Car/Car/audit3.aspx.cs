@@ -1,0 +1,90 @@
+using System;
+using System.Linq;
+using System.Web.UI;
+using System.Web.UI.WebControls;
+using Car;
+using System.Data;
+
+namespace Car.Car
+{
+/// <summary>
+///  上报普通车管理员派车
+/// </summary>
+public class Audit3 : System.Web.UI.Page
+{
+    protected CheckBox cb_showall;
+    protected ListView lv_lists;
+    protected DataPager DataPager1;
+
+    public int uid = 0;
+
+    protected void Page_Load(object sender, EventArgs e)
+    {
+        uid = UserHelper.GetUserId;
+        if (!this.IsPostBack)
+        {
+            this.Bind();
+        }
+    }
+
+
+
+
+    public void Bind()
+    { 
+        string sql = @" select  udept, udisplayname, numbers, id, carid, reason,carid, createdate,carname,dusername, begintime,endtime, from1,to1,from2,to2, reason, process, appusername from car_booklists"+
+                     " where   audit2status=1  and  process in (1,3,5)  ";
+        if (this.cb_showall.Checked)
+        {
+            
+        }
+        else
+        {
+            sql += " and carid=0 ";
+        }
+        sql += " order by id desc ";
+        DataSet ds = DBHelper.Instance.ExeDataSet(sql);
+        lv_lists.DataSource = ds;
+        lv_lists.DataBind();
+    }
+
+    protected void lv_lists_ItemDataBound(object sender, ListViewItemEventArgs e)
+    {
+        if (e.Item.ItemType == ListViewItemType.DataItem)
+        {
+
+
+            ListViewDataItem dataItem = (ListViewDataItem)e.Item;
+            System.Data.DataRowView rowView = (System.Data.DataRowView)dataItem.DataItem;
+            Label lbl_appform_result = e.Item.FindControl("lbl_audit3result") as Label;
+			string status=rowView.Row["carid"].ToString();
+			if(int.Parse(status)>0)
+			{
+				 
+				 lbl_appform_result.Text ="已经派车";
+			}
+			if(status=="-1")
+			{
+				  
+				 lbl_appform_result.Text = "<font color=red>拒绝派车</font>" ;
+			}
+         }
+    }
+
+
+
+
+
+
+    // 按页 排序
+    protected void lv_lists_PagePropertiesChanging(object sender, PagePropertiesChangingEventArgs e)
+    {
+        this.DataPager1.SetPageProperties(e.StartRowIndex, e.MaximumRows, false);
+        this.Bind();
+    }
+    protected void cb_showall_CheckedChanged(object sender, EventArgs e)
+    {
+        Bind();
+    }
+}
+}
