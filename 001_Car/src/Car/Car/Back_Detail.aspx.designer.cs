@@ -1,0 +1,7 @@
+namespace Car.Car
+{
+    public partial class Back_Detail
+    {
+        protected global::System.Web.UI.WebControls.Panel pl_cnt;
+    }
+}

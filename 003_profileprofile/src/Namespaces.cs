@@ -1,0 +1,2 @@
+// 各文件 using 的命名空间
+namespace DotNet.Utilities { }
