@@ -57,19 +57,25 @@ public class Helper
         return obj;
     }
 
+    // 提示信息（及跳转）以脚本写到页面
     public static void Result(Page page, string msg)
     {
-        page.ClientScript.RegisterStartupScript(page.GetType(), "result", "alert('" + HttpUtility.JavaScriptStringEncode(msg) + "');", true);
+        Script(page, "alert('" + HttpUtility.JavaScriptStringEncode(msg) + "');");
     }
 
     public static void Result(Page page, string msg, string url)
     {
-        page.ClientScript.RegisterStartupScript(page.GetType(), "result", "alert('" + HttpUtility.JavaScriptStringEncode(msg) + "');location.href='" + HttpUtility.JavaScriptStringEncode(url) + "';", true);
+        Script(page, "alert('" + HttpUtility.JavaScriptStringEncode(msg) + "');location.href='" + HttpUtility.JavaScriptStringEncode(url) + "';");
     }
 
     public static void ResultRefresh(Page page, string msg)
     {
-        page.ClientScript.RegisterStartupScript(page.GetType(), "result", "alert('" + HttpUtility.JavaScriptStringEncode(msg) + "');location.href=location.href;", true);
+        Script(page, "alert('" + HttpUtility.JavaScriptStringEncode(msg) + "');location.href=location.href;");
+    }
+
+    static void Script(Page page, string script)
+    {
+        page.Response.Write("<script type=\"text/javascript\">" + script + "</script>");
     }
 
     public static bool IsSendmail
