@@ -63,8 +63,8 @@ public static class TestHost
     public static void ResetDatabase()
     {
         SqlConnection.ClearAllPools();
-        Exec(MasterCon, "if exists(select * from sys.databases where name='cartest') drop database [cartest]");
-        Exec(MasterCon, "create database [cartest]");
+        Helpdesk.Install._Default.DeleteDatabase(MasterCon, "cartest");
+        Helpdesk.Install._Default.CreateDatabase(MasterCon, "cartest");
         StringBuilder batch = new StringBuilder();
         foreach (string line in File.ReadAllLines(Path.Combine(Repo, "001_Car/src/app_data/car.sql")))
         {
