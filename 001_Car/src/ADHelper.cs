@@ -14,7 +14,7 @@ public class ADHelper
         {
             using (DirectoryEntry entry = new DirectoryEntry(Helper.GetWebconfig("ad_path"), user, password))
             {
-                object obj = entry.NativeObject;
+                entry.RefreshCache(); // 绑定目录（Mono 未实现 NativeObject）
                 return true;
             }
         }
