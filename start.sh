@@ -20,6 +20,7 @@ stop
 start sqlserver dotnet "$ROOT/stubs/SqlServer/bin/SqlServer.dll" --port 1433 --data "$RUN/sqldata" --sa-password Sa123456
 start smtp python3 -m aiosmtpd -n -l 127.0.0.1:2525 -c aiosmtpd.handlers.Debugging
 start sms python3 "$ROOT/stubs/Sms/sms_server.py" 8025 "$RUN/sms.log"
+start ldap bash "$ROOT/stubs/Ldap/start.sh" "$RUN"
 start fastcgi fastcgi-mono-server4 "/applications=/:$ROOT/001_Car/src,/profile:$ROOT/003_profileprofile/src" /socket=tcp:127.0.0.1:9000
 mkdir -p "$RUN/webroot" && ln -sfn "$ROOT/003_profileprofile/src" "$RUN/webroot/profile"
 sed -e "s#@ROOT@#$ROOT#g" -e "s#@RUN@#$RUN#g" "$ROOT/stubs/nginx.conf" > "$RUN/nginx.conf"
