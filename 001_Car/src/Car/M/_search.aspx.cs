@@ -75,7 +75,7 @@ namespace Car.m
 
             if (this.txt_key.Text != "")
             {
-                sql = sql + " and carname+carnum+dusrname+reason like '%" + this.txt_key.Text.Replace("'", "''") + "%' ";
+                sql = sql + " and carname+carnum+dusername+reason like '%" + this.txt_key.Text.Replace("'", "''") + "%' ";
             }
 
 
