@@ -109,6 +109,8 @@ public static class TestHost
     }
 
     // what the page wrote so far (Helper.Result scripts, Response.Write)
+    public static string Written() { return Written(HttpContext.Current); }
+
     public static string Written(HttpContext ctx)
     {
         ctx.Response.Flush();
