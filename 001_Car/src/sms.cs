@@ -73,6 +73,7 @@ public class Sms
             newStream.Write(postData, 0, postData.Length);
             newStream.Flush();
             newStream.Close();
+            myRequest.GetResponse().Close();
            
 
 
