@@ -51,11 +51,11 @@ namespace Setup
                     string ChangMssql = "";
                     if (isSqlExpress)
                     {
-                        ChangMssql = Common.AppName + @"\app_data\" + "MSSQLEXPRESS.BAT";
+                        ChangMssql = Path.Combine(Common.AppName, "app_data", "MSSQLEXPRESS.BAT");
                     }
                     else
                     {
-                        ChangMssql = Common.AppName + @"\app_data\" + "MSSQL.BAT";
+                        ChangMssql = Path.Combine(Common.AppName, "app_data", "MSSQL.BAT");
                     }
                     System.Diagnostics.Process proc = new System.Diagnostics.Process();
                     // Shell execute is off so CreateNoWindow takes effect and the batch file runs

@@ -224,7 +224,7 @@ namespace Setup
         {
             // If AppName is "Shop", this gives Shop\app_data\Shop.sql, relative to the current
             // directory.
-            get { return AppName + @"\app_data\" + AppName + ".sql"; }
+            get { return Path.Combine(AppName, "app_data", AppName + ".sql"); }
         }
 
 
