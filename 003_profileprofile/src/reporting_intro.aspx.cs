@@ -75,8 +75,8 @@ string cachename="profile_fenxi";
 // whatever the cache keeps.
 var objs = Helper.GetCache(cachename, sql) as DataSet;
                 lbl_total.Text = objs.Tables[0].Rows[0][0].ToString();
-                lbl_joinin.Text = objs.Tables[1].Rows[0][0].ToString();
-                lbl_leave.Text = objs.Tables[2].Rows[0][0].ToString();
+                lbl_joinin.Text = objs.Tables[2].Rows[0][0].ToString();
+                lbl_leave.Text = objs.Tables[1].Rows[0][0].ToString();
                 dl_people.DataSource = objs.Tables[3];
                 dl_people.DataBind();
                 ddl_study.DataSource = objs.Tables[4];
