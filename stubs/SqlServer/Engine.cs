@@ -175,12 +175,15 @@ sealed class Engine : IDisposable
         return c;
     }
 
-    static SqlError Fail(Exception ex, string sql)
+    SqlError Fail(Exception ex, string sql)
     {
         Console.Error.WriteLine($"sql error: {ex.Message}\n  in: {sql}");
         string m = ex.Message;
-        var um = Regex.Match(m, "Must add values for the following parameters: (@\\w+)");
-        if (um.Success) return new SqlError(137, $"Must declare the scalar variable \"{um.Groups[1].Value}\".", 15);
+        if (m.StartsWith("Must add values for the following parameters"))
+        {
+            string v = Regex.Matches(sql, @"@[\w@#$]+").Select(x => x.Value).FirstOrDefault(x => !vars.ContainsKey(x)) ?? "";
+            return new SqlError(137, $"Must declare the scalar variable \"{v}\".", 15);
+        }
         var nt = Regex.Match(m, "no such table: ([^\\s']+)");
         if (nt.Success) return new SqlError(208, $"Invalid object name '{nt.Groups[1].Value}'.");
         var nc = Regex.Match(m, "no such column: ([^\\s']+)");
@@ -227,12 +230,14 @@ sealed class Engine : IDisposable
     {
         int n = r.FieldCount;
         var decl = new string[n];
+        var hint = new string[n];
         var cols = new Col[n];
         for (int i = 0; i < n; i++)
         {
             string name = r.GetName(i);
             cols[i] = new Col { Name = PlainName.IsMatch(name) ? name : "" };
-            try { string d = r.GetDataTypeName(i); decl[i] = d is "INTEGER" or "REAL" or "TEXT" or "BLOB" ? null : d.ToLowerInvariant(); } catch { }
+            // upper-case names are SQLite's storage classes (no declared type, or the rowid alias "INTEGER")
+            try { string d = r.GetDataTypeName(i); if (d is "INTEGER" or "REAL" or "TEXT" or "BLOB") hint[i] = d; else decl[i] = d.ToLowerInvariant(); } catch { }
         }
         var rows = new List<object[]>();
         if (fmtOnly)
@@ -250,7 +255,7 @@ sealed class Engine : IDisposable
                 rows.Add(row);
             }
         }
-        for (int i = 0; i < n; i++) cols[i].Kind = Values.KindOf(decl[i], rows.Select(x => x[i]));
+        for (int i = 0; i < n; i++) cols[i].Kind = Values.KindOf(decl[i], rows.Select(x => x[i]), hint[i]);
         W.ColMetadata(cols);
         foreach (var row in rows)
         {
@@ -570,7 +575,7 @@ static class Values
         _ => v
     };
 
-    public static ColKind KindOf(string decl, IEnumerable<object> values)
+    public static ColKind KindOf(string decl, IEnumerable<object> values, string hint = null)
     {
         if (decl != null)
         {
@@ -602,7 +607,7 @@ static class Values
         if (text) return dates && !integer && !real ? ColKind.DateTime : longText ? ColKind.NVarCharMax : ColKind.NVarChar;
         if (real) return ColKind.Float;
         if (integer) return big ? ColKind.BigInt : ColKind.Int;
-        return ColKind.NVarChar;
+        return hint switch { "INTEGER" => ColKind.Int, "REAL" => ColKind.Float, _ => ColKind.NVarChar };
     }
 
     public static object ForColumn(ColKind k, object v)
