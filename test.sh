@@ -7,7 +7,7 @@ cd "$ROOT"
 dotnet build Enterprise.sln -nologo -v q || exit 1
 bash start.sh || exit 1
 cd tests/bin
-mono ~/.nuget/packages/xunit.runner.console/2.9.3/tools/net48/xunit.console.exe tests.dll -parallel none 2>&1 | tee /tmp/car-tests.log
+xvfb-run -a mono ~/.nuget/packages/xunit.runner.console/2.9.3/tools/net48/xunit.console.exe tests.dll -parallel none 2>&1 | tee /tmp/car-tests.log
 summary=$(grep -E "Total: [0-9]+, Errors: [0-9]+, Failed: [0-9]+" /tmp/car-tests.log | tail -1)
 total=$(echo "$summary" | sed -E 's/.*Total: ([0-9]+).*/\1/')
 errors=$(echo "$summary" | sed -E 's/.*Errors: ([0-9]+).*/\1/')
