@@ -25,6 +25,12 @@ static class Server
             Pooling = false
         }.ToString());
         c.Open();
+        using (var p = c.CreateCommand())
+        {
+            // a stand-in for tests: no fsync per statement (each statement commits on its own)
+            p.CommandText = "PRAGMA synchronous = OFF";
+            p.ExecuteNonQuery();
+        }
         Funcs.Register(c);
         return c;
     }
