@@ -12,6 +12,7 @@ sealed class Session
 {
     public string Login = "", LoginDb = "master", Db = "master";
     public string BulkTable;
+    public bool NoCount;
 }
 
 sealed class Node
@@ -218,7 +219,7 @@ sealed class Engine : IDisposable
             using var c = Cmd(sql);
             using var r = c.ExecuteReader();
             if (r.FieldCount > 0) { SendResult(r); return; }
-            if (kind is Tds.CmdInsert or Tds.CmdUpdate or Tds.CmdDelete) W.Done(DoneTok, Tds.DoneCount, kind, Math.Max(0, r.RecordsAffected));
+            if (kind is Tds.CmdInsert or Tds.CmdUpdate or Tds.CmdDelete) W.Done(DoneTok, S.NoCount ? (ushort)0 : Tds.DoneCount, kind, Math.Max(0, r.RecordsAffected));
             else W.Done(DoneTok, 0, 0, 0);
         }
         catch (Exception ex) when (ex is SqliteException or InvalidOperationException) { throw Fail(ex, sql); }
@@ -315,6 +316,7 @@ sealed class Engine : IDisposable
             return;
         }
         if (t.Count > 2 && t[1].Is("fmtonly")) fmtOnly = t[2].Is("on");
+        if (t.Count > 2 && t[1].Is("nocount")) S.NoCount = t[2].Is("on");
     }
 
     void Use(string db)

@@ -53,7 +53,7 @@ static class Program
             if (s == null) return;
             while (ts.Read() is { } msg)
             {
-                if ((msg.Status & 0x18) != 0) { s.Db = s.LoginDb; s.BulkTable = null; }
+                if ((msg.Status & 0x18) != 0) { s.Db = s.LoginDb; s.BulkTable = null; s.NoCount = false; }
                 byte[] reply = msg.Type switch
                 {
                     Tds.SqlBatch => Request(s, false, e =>

@@ -142,7 +142,7 @@ static class Funcs
         c.CreateFunction<string, object, object, object>("tsql_datediff", DateDiff, true);
         c.CreateFunction<string, object, object, object>("tsql_dateadd", DateAdd, true);
         c.CreateFunction<string, object, object>("tsql_datepart", DatePart, true);
-        c.CreateFunction<object, string, object>("tsql_cast", Cast, true);
+        c.CreateFunction<object, string, object, object>("tsql_cast", Cast, true);
         c.CreateFunction<object, object>("tsql_lastpart", v => Nul(v) ? null : TSql.Lex(v.ToString()).LastOrDefault(x => x.IsName)?.Text, true);
     }
 
@@ -151,7 +151,7 @@ static class Funcs
     {
         if (Nul(a) || Nul(b)) return null;
         bool na = a is long or double, nb = b is long or double;
-        if (na && nb) return a is long x && b is long y ? x + y : Convert.ToDouble(a, Inv) + Convert.ToDouble(b, Inv);
+        if (na && nb) return a is long x && b is long y ? (object)(x + y) : Convert.ToDouble(a, Inv) + Convert.ToDouble(b, Inv);
         if (na != nb)
         {
             string s = (na ? b : a) as string;
@@ -238,12 +238,23 @@ static class Funcs
         };
     }
 
-    /// <summary>CONVERT(type, v) / CAST(v AS type).</summary>
-    public static object Cast(object v, string type)
+    /// <summary>CONVERT(type, v [, style]) / CAST(v AS type); type may carry a length: nvarchar(10).</summary>
+    public static object Cast(object v, string type, object style)
     {
         if (Nul(v)) return null;
         type = (type ?? "").ToLowerInvariant();
-        if (type.Contains("char") || type.Contains("text")) return Values.Text(v);
+        if (type.Contains("char") || type.Contains("text"))
+        {
+            string s = Values.Text(v);
+            if (!Nul(style) && D(v) is DateTime d)
+                s = d.ToString(Convert.ToInt32(style, Inv) switch
+                {
+                    23 or 126 => "yyyy-MM-dd", 111 => "yyyy/MM/dd", 112 => "yyyyMMdd", 108 or 8 or 24 => "HH:mm:ss",
+                    101 => "MM/dd/yyyy", 102 => "yyyy.MM.dd", 103 => "dd/MM/yyyy", _ => "yyyy-MM-dd HH:mm:ss"
+                }, Inv);
+            var m = System.Text.RegularExpressions.Regex.Match(type, @"\((\d+)\)");
+            return m.Success && int.Parse(m.Groups[1].Value, Inv) < s.Length ? s[..int.Parse(m.Groups[1].Value, Inv)] : s;
+        }
         if (type.Contains("date")) return D(v) is DateTime d ? TSql.DateText(type == "date" ? d.Date : d) : throw new SqliteException("Conversion failed when converting date and/or time from character string.", 1);
         if (type.Contains("int") || type == "bit")
         {

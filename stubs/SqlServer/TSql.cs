@@ -418,6 +418,14 @@ sealed class Rewriter(Func<string, string> mapDb)
     {
         var names = parts.Select(x => x.Text).ToList();
         var texts = parts.Select(TSql.NameText).ToList();
+        switch (string.Join(".", names.Where(x => !x.Equals("dbo", StringComparison.OrdinalIgnoreCase))).ToLowerInvariant())
+        {
+            case "sysobjects": case "sys.objects": case "sys.tables": case "sys.views":
+                const string kind = "CASE type WHEN 'table' THEN 'U' WHEN 'view' THEN 'V' ELSE 'X' END";
+                return $"(SELECT name, rowid AS id, rowid AS object_id, {kind} AS xtype, {kind} AS type FROM sqlite_master WHERE type IN ('table', 'view'))";
+            case "sysdatabases": case "sys.databases": return mapDb("master") + ".sysdatabases";
+            case "syslogins": case "sys.sql_logins": case "sys.server_principals": return mapDb("master") + ".syslogins";
+        }
         if (names.Count >= 3 && (names[1] == "" || names[1].Equals("dbo", StringComparison.OrdinalIgnoreCase)) && names[0] != "")
         {
             string schema = mapDb(names[0]);
@@ -460,19 +468,20 @@ sealed class Rewriter(Func<string, string> mapDb)
             case "convert":
                 {
                     string type = TypeName(t, args[0].S, args[0].E);
-                    return $"tsql_cast({A(1)}, '{type}')";
+                    return $"tsql_cast({A(1)}, '{type}', {(args.Count > 2 ? A(2) : "NULL")})";
                 }
             case "cast":
                 {
                     int asAt = TSql.FindKw(t, "as", s, e);
                     if (asAt < 0) return $"({All()})";
-                    return $"tsql_cast({Rw(t, s, asAt)}, '{TypeName(t, asAt + 1, e)}')";
+                    return $"tsql_cast({Rw(t, s, asAt)}, '{TypeName(t, asAt + 1, e)}', NULL)";
                 }
             default: return $"{name}({All()})";
         }
     }
 
-    static string TypeName(List<Tok> t, int s, int e) => s < e ? t[s].Text.ToLowerInvariant() : "nvarchar";
+    static string TypeName(List<Tok> t, int s, int e) =>
+        s < e ? string.Concat(t.Skip(s).Take(e - s).Select(x => x.Text)).ToLowerInvariant().Replace("'", "") : "nvarchar";
 
     // ---- statements with their own shape ----------------------------------------------------------------
 
