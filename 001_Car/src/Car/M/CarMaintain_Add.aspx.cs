@@ -66,7 +66,7 @@ namespace Car.m
             DataSet ds = DBHelper.Instance.ExeDataSet(sql);
 
             DataRow dr = ds.Tables[0].Rows[0];
-            ddl_car.Text = dr["carname"].ToString();
+            ddl_car.Text = dr["carid"].ToString();
             txt_date.Text = DtHelper.FormatDate(dr["maintaindate"]);
             fee.Text = dr["fee"].ToString();
             txt_note.Text = dr["note"].ToString();
