@@ -39,7 +39,7 @@ sealed class Engine : IDisposable
     public Engine(Session s, TdsWriter w, bool proc)
     {
         S = s; W = w; inProc = proc;
-        rw = new Rewriter(MapDb);
+        rw = new Rewriter(MapDb, () => cur);
         if (!Server.DbExists(s.Db))
             throw new SqlError(911, $"Database '{s.Db}' does not exist. Make sure that the name is entered correctly.");
         Open(s.Db);

@@ -171,18 +171,22 @@ static class TSql
 
     // ---- literals -----------------------------------------------------------------------------------
 
-    static readonly Regex DateRx = new(@"^\s*(\d{4})[-/.](\d{1,2})[-/.](\d{1,2})(?:[ T]+(\d{1,2}):(\d{1,2})(?::(\d{1,2})(?:\.(\d{1,7}))?)?\s*(AM|PM|am|pm)?)?\s*$");
+    const string TimeRx = @"(?:[ T]+(\d{1,2}):(\d{1,2})(?::(\d{1,2})(?:\.(\d{1,7}))?)?\s*([AaPp][Mm])?)?\s*$";
+    static readonly Regex YmdRx = new(@"^\s*(\d{4})[-/.](\d{1,2})[-/.](\d{1,2})" + TimeRx);
+    static readonly Regex MdyRx = new(@"^\s*(\d{1,2})/(\d{1,2})/(\d{4})" + TimeRx);
 
-    /// <summary>A full date (optional time) written year first, as the app sends it, else null.</summary>
+    /// <summary>A full date (optional time): year first as the app sends it (zh-CN, ISO), or m/d/yyyy
+    /// (us_english, the session language); else null.</summary>
     public static DateTime? StrictDate(string s)
     {
         if (s == null || s.Length > 40) return null;
-        var m = DateRx.Match(s);
-        if (!m.Success) return null;
+        var m = YmdRx.Match(s);
+        bool ymd = m.Success;
+        if (!ymd && !(m = MdyRx.Match(s)).Success) return null;
         int G(int i) => m.Groups[i].Success ? int.Parse(m.Groups[i].Value, CultureInfo.InvariantCulture) : 0;
         int h = G(4);
-        if (m.Groups[8].Success) { bool pm = m.Groups[8].Value.Equals("PM", StringComparison.OrdinalIgnoreCase); if (pm && h < 12) h += 12; if (!pm && h == 12) h = 0; }
-        try { return new DateTime(G(1), G(2), G(3), h, G(5), G(6)); } catch { return null; }
+        if (m.Groups[8].Success) { bool pm = char.ToUpperInvariant(m.Groups[8].Value[0]) == 'P'; if (pm && h < 12) h += 12; if (!pm && h == 12) h = 0; }
+        try { return ymd ? new DateTime(G(1), G(2), G(3), h, G(5), G(6)) : new DateTime(G(3), G(1), G(2), h, G(5), G(6)); } catch { return null; }
     }
 
     /// <summary>Any date text the engine meets in a date context (columns, DATEDIFF arguments).</summary>
@@ -251,7 +255,7 @@ static class TSql
 }
 
 /// <summary>Rewrites T-SQL tokens into SQLite text. MapDb turns a database name into an attached schema.</summary>
-sealed class Rewriter(Func<string, string> mapDb)
+sealed class Rewriter(Func<string, string> mapDb, Func<string> currentDb)
 {
     static readonly HashSet<string> Reserved = new(StringComparer.OrdinalIgnoreCase)
     {
@@ -462,6 +466,8 @@ sealed class Rewriter(Func<string, string> mapDb)
             case "left": return $"substr({A(0)}, 1, {A(1)})";
             case "right": return $"substr({A(0)}, -({A(1)}))";
             case "newid": return "lower(hex(randomblob(16)))";
+            case "db_name": return TSql.Literal(currentDb());
+            case "suser_sname": case "user_name": case "suser_name": return "'dbo'";
             case "count_big": return $"count({All()})";
             case "object_id":
                 return $"(select rowid from sqlite_master where name = tsql_lastpart({A(0)}) and type in ('table','view'))";
