@@ -46,13 +46,19 @@
         </asp:PlaceHolder>
         <tr><td>特殊要求</td><td><asp:TextBox ID="txt_specialrequire" runat="server" TextMode="MultiLine" /></td></tr>
         <tr><td>附件</td><td><input type="file" name="attach1" /><br /><input type="file" name="attach2" /></td></tr>
-        <tr><td>一审</td><td><asp:DropDownList ID="ddl_audit1" runat="server" />
+        <tr><td>一审</td><td><asp:DropDownList ID="ddl_audit1" runat="server">
+            <asp:ListItem Value="">--请选择--</asp:ListItem>
+            <asp:ListItem Value="0">无需审批</asp:ListItem>
+        </asp:DropDownList>
             <asp:RequiredFieldValidator ID="rq1" runat="server" ControlToValidate="ddl_audit1" ErrorMessage="请选择一审人" /></td></tr>
         <tr><td>二审</td><td><asp:DropDownList ID="ddl_audit2" runat="server">
-            <asp:ListItem Value="0">无需二审</asp:ListItem>
+            <asp:ListItem Value="">--请选择--</asp:ListItem>
+            <asp:ListItem Value="0">无需审批</asp:ListItem>
         </asp:DropDownList>
             <asp:RequiredFieldValidator ID="rv2" runat="server" ControlToValidate="ddl_audit2" ErrorMessage="请选择二审人" /></td></tr>
-        <tr style="display:none"><td></td><td><asp:DropDownList ID="ddl_audit3" runat="server" /></td></tr>
+        <tr><td>派车</td><td><asp:DropDownList ID="ddl_audit3" runat="server" Enabled="false">
+            <asp:ListItem Value="0">行政专员</asp:ListItem>
+        </asp:DropDownList></td></tr>
     </table>
     <asp:Button ID="btn_submit" runat="server" Text="提交申请" OnClick="save_Click" />
     </form>
