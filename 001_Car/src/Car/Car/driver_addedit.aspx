@@ -17,7 +17,7 @@
         <asp:ListItem>A3</asp:ListItem>
         <asp:ListItem>B1</asp:ListItem>
         <asp:ListItem>B2</asp:ListItem>
-        <asp:ListItem Selected="True">C1</asp:ListItem>
+        <asp:ListItem>C1</asp:ListItem>
         <asp:ListItem>C2</asp:ListItem>
     </asp:DropDownList></td></tr>
     <tr><td>出生日期</td><td><asp:TextBox ID="txt_birthday" runat="server" Width="100" /></td></tr>
