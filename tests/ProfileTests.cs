@@ -3,6 +3,7 @@ using System.Data;
 using System.Data.SqlClient;
 using System.IO;
 using System.Linq;
+using System.Reflection;
 using System.Text;
 using System.Text.RegularExpressions;
 using System.Web;
@@ -34,7 +35,7 @@ public class ProfileTests
 
     static void KeepTestConfig()
     {
-        var f = typeof(System.Configuration.ConfigurationManager).GetField("configSystem", System.Reflection.BindingFlags.Static | System.Reflection.BindingFlags.NonPublic);
+        var f = typeof(System.Configuration.ConfigurationManager).GetField("configSystem", BindingFlags.Static | BindingFlags.NonPublic);
         if (f != null && f.GetValue(null) != null && f.GetValue(null).GetType().Name == "HttpConfigurationSystem")
             f.SetValue(null, Activator.CreateInstance(f.FieldType.Assembly.GetType("System.Configuration.ClientConfigurationSystem"), true));
     }
@@ -278,15 +279,15 @@ public class ProfileTests
     {
         HttpRuntime.Cache.Remove("profile_fenxi");
         var page = Page(new reporting_intro(), "reporting_intro.aspx", "", false);
-        foreach (var f in typeof(reporting_intro).GetFields(System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.DeclaredOnly))
+        foreach (var f in typeof(reporting_intro).GetFields(BindingFlags.Instance | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
             f.SetValue(page, Activator.CreateInstance(f.FieldType));
         TestHost.Call(page, "Page_Load");
         return page;
     }
 
-    static int L(reporting_intro p, string name)
+    static string L(reporting_intro p, string name)
     {
-        return int.Parse(((Label)typeof(reporting_intro).GetField(name, System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic).GetValue(p)).Text);
+        return ((Label)typeof(reporting_intro).GetField(name, BindingFlags.Instance | BindingFlags.NonPublic).GetValue(p)).Text;
     }
 
     [Fact]
@@ -300,10 +301,10 @@ public class ProfileTests
         foreach (int k in join) Staff("J" + k + U(), ", joinin", ", '" + m.AddMonths(-k).ToString("yyyy-MM-dd HH:mm") + "'");
         foreach (int k in leave) TestHost.Exec(TestHost.Con, "insert into hr_profiles (displayname, staffcode, status, leavedate) values (N'离" + u + "', 'Z" + U() + "', N'离职', '" + m.AddMonths(-k).ToString("yyyy-MM-dd HH:mm") + "')");
         var after = Report();
-        int[] d = names.Select(n => L(after, n) - L(before, n)).ToArray();
+        int[] d = names.Select(n => int.Parse(L(after, n)) - int.Parse(L(before, n))).ToArray();
         Assert.Equal(new[] {
             join.Length, join.Count(k => m.AddMonths(-k).Year == m.Year), leave.Count(k => m.AddMonths(-k).Year == m.Year),
             1, 1, 2, 1, 1, 0, 0, 1 }, d);
-        Assert.Equal(m.AddMonths(-3).ToString("yyyy年MM月"), ((Label)typeof(reporting_intro).GetField("lbl_name3", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic).GetValue(after)).Text);
+        Assert.Equal(m.AddMonths(-3).ToString("yyyy年MM月"), L(after, "lbl_name3"));
     }
 }
