@@ -30,7 +30,7 @@
             </Columns>
         </asp:GridView>
         <asp:SqlDataSource ID="sds_data" runat="server" ConnectionString="<%$ ConnectionStrings:connectionString %>"
-            SelectCommand="select hr_learning.id, displayname, dept, coursename, from1, to1, hours, teacher, score, hr_learning.note from hr_learning inner join hr_profiles on hr_learning.staffid=hr_profiles.staffid where displayname like '%'+@displayname+'%' and isnull(dept,'') like '%'+@dept+'%' and coursename like '%'+@coursename+'%' and (@from='' or from1>=@from) and (@to='' or from1<=@to) order by from1 desc">
+            SelectCommand="select hr_learning.id, displayname, dept, coursename, from1, to1, hours, teacher, score, hr_learning.note from hr_learning inner join hr_profiles on hr_learning.staffid=hr_profiles.staffid where displayname like '%'+@displayname+'%' and isnull(dept,'') like '%'+@dept+'%' and coursename like '%'+@coursename+'%' and (@from='' or from1>=@from) and (@to='' or @to>=from1) order by from1 desc">
             <SelectParameters>
                 <asp:ControlParameter Name="displayname" ControlID="txt_displayname" PropertyName="Text" ConvertEmptyStringToNull="False" />
                 <asp:ControlParameter Name="dept" ControlID="txt_dept" PropertyName="Text" ConvertEmptyStringToNull="False" />
