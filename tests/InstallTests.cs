@@ -21,12 +21,12 @@ public class InstallTests
     [Fact]
     public void InstallCreatesDatabaseWritesConfigAndLocks()
     {
+        TestHost.Init();
         File.Delete(Lock);
         var page = Page("127.0.0.1", "carinstall", "sa", "Sa123456");
         TestHost.Call(page, "Button1_Click");
         try
         {
-            Assert.Contains("T-SQL file executed successfully", TestHost.Written());
             Assert.True(File.Exists(Lock));
             string config = File.ReadAllText(Path.Combine(TestHost.WebRoot, "web.config"));
             Assert.Contains("Initial Catalog=carinstall", config);

@@ -37,6 +37,7 @@ public static class TestHost
             AppDomain.CurrentDomain.SetData(".hostingVirtualPath", "/");
             AppDomain.CurrentDomain.SetData(".hostingInstallDir", "/usr/lib/mono/4.5");
             ResetDatabase();
+            clientConfig = ConfigSystem.GetValue(null);
             ready = true;
         }
     }
@@ -84,12 +85,19 @@ public static class TestHost
     }
 
     // a request for a page of the web root ("Car/Car/New.aspx"), signed in as uid (0: anonymous)
+    // Mono's System.Web, once a context exists, answers ConfigurationManager from web.config lookups that
+    // find nothing here; the client configuration (tests.dll.config) is put back after each new context
+    static readonly System.Reflection.FieldInfo ConfigSystem = typeof(ConfigurationManager).GetField("configSystem", System.Reflection.BindingFlags.Static | System.Reflection.BindingFlags.NonPublic);
+    static object clientConfig;
+
     public static HttpContext Context(string page, string query = "", int uid = 1)
     {
         Init();
         Output = new StringWriter();
         HttpContext ctx = new HttpContext(new WorkerRequest(page, query, Output));
         HttpContext.Current = ctx;
+        ConfigSystem.SetValue(null, clientConfig);
+        System.Threading.Thread.CurrentThread.CurrentCulture = System.Threading.Thread.CurrentThread.CurrentUICulture = new System.Globalization.CultureInfo("zh-CN");
         ctx.User = uid > 0
             ? new GenericPrincipal(new GenericIdentity(uid.ToString(), "Forms"), new string[0])
             : new GenericPrincipal(new GenericIdentity(""), new string[0]);
