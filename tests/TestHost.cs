@@ -38,6 +38,13 @@ public static class TestHost
             AppDomain.CurrentDomain.SetData(".hostingInstallDir", "/usr/lib/mono/4.5");
             ResetDatabase();
             clientConfig = ConfigSystem.GetValue(null);
+            foreach (string name in new[] { "cache", "internalCache" })
+            {
+                // the runtime cache (Helper.GetCache) that Mono creates only for a hosted application
+                System.Reflection.FieldInfo f = typeof(HttpRuntime).GetField(name, System.Reflection.BindingFlags.Static | System.Reflection.BindingFlags.NonPublic);
+                if (f.GetValue(null) == null) f.SetValue(null, new System.Web.Caching.Cache());
+            }
+            ConfigSystem.SetValue(null, clientConfig);
             ready = true;
         }
     }
