@@ -30,11 +30,12 @@ public class SuiteTests
     // appSettings are read from tests.dll.config; the AD tests switch isusead on for their run only
     static void Setting(string key, string value)
     {
-        NameValueCollection s = ConfigurationManager.AppSettings;
-        var ro = typeof(NameObjectCollectionBase).GetProperty("IsReadOnly", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic);
-        ro.SetValue(s, false);
-        s[key] = value;
-        ro.SetValue(s, true);
+        Configuration config = ConfigurationManager.OpenMappedExeConfiguration(
+            new ExeConfigurationFileMap { ExeConfigFilename = AppDomain.CurrentDomain.SetupInformation.ConfigurationFile }, ConfigurationUserLevel.None);
+        config.AppSettings.Settings[key].Value = value;
+        config.Save();
+        var system = typeof(ConfigurationManager).GetField("configSystem", System.Reflection.BindingFlags.Static | System.Reflection.BindingFlags.NonPublic);
+        system.SetValue(null, Activator.CreateInstance(system.FieldType.Assembly.GetType("System.Configuration.ClientConfigurationSystem"), true));
     }
 
     static HttpContext SignIn(string user, string pwd, out string written)

@@ -60,11 +60,14 @@ public static class TestHost
         }
     }
 
-    public static string Con { get { return ConfigurationManager.ConnectionStrings["connectionString"].ConnectionString; } }
+    // the test database's connection string (made on first use)
+    public static string Con { get { Init(); return ConStr; } }
+
+    static string ConStr { get { return ConfigurationManager.ConnectionStrings["connectionString"].ConnectionString; } }
 
     public static string MasterCon
     {
-        get { return new SqlConnectionStringBuilder(Con) { InitialCatalog = "master" }.ConnectionString; }
+        get { return new SqlConnectionStringBuilder(ConStr) { InitialCatalog = "master" }.ConnectionString; }
     }
 
     // drops and recreates cartest from car.sql (split on GO lines as the installer does)
@@ -76,10 +79,10 @@ public static class TestHost
         StringBuilder batch = new StringBuilder();
         foreach (string line in File.ReadAllLines(Path.Combine(Repo, "001_Car/src/app_data/car.sql")))
         {
-            if (line.Trim().ToUpper() == "GO") { Exec(Con, batch.ToString()); batch.Clear(); }
+            if (line.Trim().ToUpper() == "GO") { Exec(ConStr, batch.ToString()); batch.Clear(); }
             else batch.AppendLine(line);
         }
-        if (batch.ToString().Trim() != "") Exec(Con, batch.ToString());
+        if (batch.ToString().Trim() != "") Exec(ConStr, batch.ToString());
     }
 
     public static void Exec(string con, string sql)
