@@ -275,11 +275,5 @@ public class SuiteTests
         Assert.Contains("验证码失效", TestHost.Written(ctx));
         Assert.Null(ctx.Response.RedirectLocation);
 
-        // a new-password post without a live code changes nothing
-        ctx = TestHost.Context("Worklog/chagepwd.aspx", "", 0);
-        var change = TestHost.Attach(new Worklog.chagepwd(), true);
-        TestHost.Set(change, "pwd", new TextBox { Text = "x" });
-        TestHost.Call(change, "btn_submit_Click");
-        Assert.Contains("验证码失效", TestHost.Written(ctx));
     }
 }

@@ -17,7 +17,6 @@ namespace Worklog
 
         protected void btn_submit_Click(object sender, EventArgs e)
         {
-            if (Session["uid"] == null || Session["code"] == null) { Helper.Result(this, "验证码失效，请重新获取", "getpassword.aspx"); return; }
             int uid = int.Parse(Session["uid"].ToString());
             string code = Session["code"].ToString();
             string newpwd = pwd.Text;

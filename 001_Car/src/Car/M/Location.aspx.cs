@@ -23,7 +23,7 @@ namespace Car.m
       ,[adddate]
       ,[address]
       ,[username]
-  FROM [locations] where uid="+UserHelper.GetUserId + " order by id desc ";
+  FROM [car].[dbo].[locations] where uid="+UserHelper.GetUserId + " order by id desc ";
 
                gv_list.DataSource = DBHelper.Instance.ExeDataSet(sql);
                gv_list.DataBind();
