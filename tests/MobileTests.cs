@@ -176,12 +176,19 @@ public class MobileTests
     [Fact]
     public void A31_SearchDateRanges_TodayTomorrowWeek()
     {
-        System.Threading.Thread.CurrentThread.CurrentCulture = new System.Globalization.CultureInfo("zh-CN");
+        var culture = System.Threading.Thread.CurrentThread.CurrentCulture;
+        System.Threading.Thread.CurrentThread.CurrentCulture = new System.Globalization.CultureInfo("zh-CN"); // web.config globalization
+        try { SearchDateRanges(); } finally { System.Threading.Thread.CurrentThread.CurrentCulture = culture; }
+    }
+
+    static void SearchDateRanges()
+    {
         string key = "k" + U();
         TestHost.Context("Car/M/_search.aspx");
         var today = DateTime.Today;
         int t0 = Booking(key, today.AddHours(12), 1), t1 = Booking(key, today.AddDays(1).AddHours(8), 1),
-            t5 = Booking(key, today.AddDays(5), 1), t9 = Booking(key, today.AddDays(9), 1), cancelled = Booking(key, today.AddHours(13), 1, "process=2");
+            t5 = Booking(key, today.AddDays(5), 1), t9 = Booking(key, today.AddDays(9), 1);
+        Booking(key, today.AddHours(13), 1, "process=2"); // cancelled
         Func<string, string> ids = d => string.Join(",", Search(key, d).Rows.Cast<DataRow>().Select(r => r["id"].ToString()).OrderBy(s => int.Parse(s)));
         Assert.Equal(t0 + "", ids("today"));
         Assert.Equal(t1 + "", ids("tomorrow"));
