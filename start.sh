@@ -1,7 +1,7 @@
 #!/usr/bin/env bash
 # Starts the stand-ins and the two web applications on 127.0.0.1 (build first: bash build.sh).
 #   SQL Server stand-in 127.0.0.1:1433 (sa / Sa123456), SMTP 127.0.0.1:2525, SMS 127.0.0.1:8025,
-#   LDAP 127.0.0.1:389, mono-fastcgi-server4 127.0.0.1:9000, nginx http://127.0.0.1:8080/
+#   LDAP 127.0.0.1:389 (slapd), mono-fastcgi-server4 127.0.0.1:9000, nginx http://127.0.0.1:8080/
 # Logs, data and pid files go to $RUN_DIR (default /tmp/car-run). "bash start.sh stop" stops them.
 set -u
 ROOT=$(cd "$(dirname "$0")" && pwd)
@@ -18,7 +18,7 @@ stop
 [ "${1:-}" = stop ] && exit 0
 
 start sqlserver dotnet "$ROOT/stubs/SqlServer/bin/SqlServer.dll" --port 1433 --data "$RUN/sqldata" --sa-password Sa123456
-start smtp python3 -m aiosmtpd -n -l 127.0.0.1:2525 -c aiosmtpd.handlers.Debugging
+start smtp /usr/bin/python3 -u -m aiosmtpd -n -l 127.0.0.1:2525 -c aiosmtpd.handlers.Debugging
 start sms python3 "$ROOT/stubs/Sms/sms_server.py" 8025 "$RUN/sms.log"
 start ldap bash "$ROOT/stubs/Ldap/start.sh" "$RUN"
 # The profile application (/profile) is rooted at $RUN/webroot/profile: web.config, bin, app_data and temp
@@ -30,5 +30,5 @@ ln -sfn "$ROOT/003_profileprofile/src" "$P/profile"
 start fastcgi fastcgi-mono-server4 "/applications=/:$ROOT/001_Car/src,/profile:$P" /socket=tcp:127.0.0.1:9000
 sed -e "s#@ROOT@#$ROOT#g" -e "s#@RUN@#$RUN#g" "$ROOT/stubs/nginx.conf" > "$RUN/nginx.conf"
 start nginx nginx -c "$RUN/nginx.conf" -g "daemon off; pid $RUN/nginx.pid.tmp;"
-for p in 1433 2525 8025 9000 8080; do wait_port $p || exit 1; done
+for p in 1433 2525 8025 389 9000 8080; do wait_port $p || exit 1; done
 echo "started: http://127.0.0.1:8080/Car/Car/login.aspx  (first run: http://127.0.0.1:8080/Helpdesk/Install/default.aspx)"

@@ -265,7 +265,7 @@ public class MobileTests
         Assert.Equal(carid + "|" + note, ddl.SelectedValue + "|" + txt.Text);
     }
 
-    // Location.aspx lists from [car].[dbo].[locations] (given SQL), which the test database "cartest" is not: seen on the site
+    // A34: a position is stored for the signed-in user
     [Fact]
     public void A34_Position_StoredForTheSignedInUserNotAPostedOne()
     {

@@ -9,7 +9,7 @@ using System.Web.Hosting;
 using System.Web.SessionState;
 using System.Web.UI;
 
-// Test host: a copy of the web root (Car at /, profile at /profile), a fresh "cartest" database built
+// Test host: a copy of the web root (Car at /, profile at /profile), a fresh "car" database built
 // from app_data/car.sql on the SQL Server stand-in, and HttpContexts for pages called directly.
 public static class TestHost
 {
@@ -70,12 +70,12 @@ public static class TestHost
         get { return new SqlConnectionStringBuilder(ConStr) { InitialCatalog = "master" }.ConnectionString; }
     }
 
-    // drops and recreates cartest from car.sql (split on GO lines as the installer does)
+    // drops and recreates car from car.sql (split on GO lines as the installer does)
     public static void ResetDatabase()
     {
         SqlConnection.ClearAllPools();
-        Helpdesk.Install._Default.DeleteDatabase(MasterCon, "cartest");
-        Helpdesk.Install._Default.CreateDatabase(MasterCon, "cartest");
+        Helpdesk.Install._Default.DeleteDatabase(MasterCon, "car");
+        Helpdesk.Install._Default.CreateDatabase(MasterCon, "car");
         StringBuilder batch = new StringBuilder();
         foreach (string line in File.ReadAllLines(Path.Combine(Repo, "001_Car/src/app_data/car.sql")))
         {
