@@ -10,13 +10,8 @@ using Xunit;
 // A10–A15: first and second approval, dispatch, return, driver's tasks, search.
 // The lists sit behind body.Master's expiry check: the page objects are built and their code called directly.
 // Users made here have no mail address or mobile, so the pages send nothing.
-public class ApprovalTests : IDisposable
+public class ApprovalTests
 {
-    // the site runs with culture zh-CN (web.config globalization); the pages put dates into SQL text in that culture
-    readonly System.Globalization.CultureInfo culture = System.Threading.Thread.CurrentThread.CurrentCulture;
-    public ApprovalTests() { System.Threading.Thread.CurrentThread.CurrentCulture = new System.Globalization.CultureInfo("zh-CN"); }
-    public void Dispose() { System.Threading.Thread.CurrentThread.CurrentCulture = culture; }
-
     static string U() { return Guid.NewGuid().ToString("N").Substring(0, 10); }
 
     static int User(string role)

@@ -176,13 +176,6 @@ public class MobileTests
     [Fact]
     public void A31_SearchDateRanges_TodayTomorrowWeek()
     {
-        var culture = System.Threading.Thread.CurrentThread.CurrentCulture;
-        System.Threading.Thread.CurrentThread.CurrentCulture = new System.Globalization.CultureInfo("zh-CN"); // web.config globalization
-        try { SearchDateRanges(); } finally { System.Threading.Thread.CurrentThread.CurrentCulture = culture; }
-    }
-
-    static void SearchDateRanges()
-    {
         string key = "k" + U();
         TestHost.Context("Car/M/_search.aspx");
         var today = DateTime.Today;

@@ -24,20 +24,9 @@ public class ProfileTests
 {
     static string U() { return Guid.NewGuid().ToString("N").Substring(0, 8); }
 
-    // Mono's System.Web, once started, answers ConfigurationManager from web.config lookups that find nothing
-    // in this host (connection string null); put back the client system that reads tests.dll.config.
     public ProfileTests()
     {
-        KeepTestConfig();
         TestHost.Context("profile/reporting_intro.aspx");
-        KeepTestConfig();
-    }
-
-    static void KeepTestConfig()
-    {
-        var f = typeof(System.Configuration.ConfigurationManager).GetField("configSystem", BindingFlags.Static | BindingFlags.NonPublic);
-        if (f != null && f.GetValue(null) != null && f.GetValue(null).GetType().Name == "HttpConfigurationSystem")
-            f.SetValue(null, Activator.CreateInstance(f.FieldType.Assembly.GetType("System.Configuration.ClientConfigurationSystem"), true));
     }
 
     static readonly string[] StaffHeads = File.ReadAllLines(Path.Combine(TestHost.Repo, "003_profileprofile/src/staff_staff_Import.aspx.cs"))
