@@ -12,16 +12,12 @@ using Xunit;
 // Users made here have no mail address or mobile, so the pages send nothing.
 public class ApprovalTests
 {
-    static string U() { return Guid.NewGuid().ToString("N").Substring(0, 10); }
+    static string U() { return TestHost.U(); }
 
     static int User(string role)
     {
-        string name = "t" + U();
         TestHost.Context("Car/Car/Search.aspx");
-        TestHost.Exec(TestHost.Con, "insert into users_users (username, displayname, department) values ('" + name + "', '" + name + "', N'测试部')");
-        int uid = Convert.ToInt32(TestHost.Scalar("select uid from users_users where username='" + name + "'"));
-        TestHost.Exec(TestHost.Con, "insert into users_usersinroles (uid, rolename) values (" + uid + ", '" + role + "')");
-        return uid;
+        return TestHost.User(role, "{0}", "测试部");
     }
 
     static string Name(int uid) { return TestHost.Scalar("select displayname from users_users where uid=" + uid) + ""; }

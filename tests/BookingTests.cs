@@ -10,17 +10,12 @@ using Xunit;
 // Approvers made here have a mail address and an 11-digit tel, so applying sends a mail and an SMS to the stand-ins.
 public class BookingTests
 {
-    static string U() { return Guid.NewGuid().ToString("N").Substring(0, 10); }
+    static string U() { return TestHost.U(); }
 
     static int User(string role, string dept = "预订部", string pwd = "")
     {
-        string name = "b" + U();
         TestHost.Context("Car/Car/default.aspx");
-        TestHost.Exec(TestHost.Con, "insert into users_users (username, password, displayname, department, email, tel) values ('" + name + "', '"
-            + Helper.Encrypt(pwd) + "', '" + name + "', N'" + dept + "', '" + name + "@example.com', '139" + new Random().Next(10000000, 99999999) + "')");
-        int uid = Convert.ToInt32(TestHost.Scalar("select uid from users_users where username='" + name + "'"));
-        if (role != "") TestHost.Exec(TestHost.Con, "insert into users_usersinroles (uid, rolename) values (" + uid + ", '" + role + "')");
-        return uid;
+        return TestHost.User(role, "{0}", dept, "139" + new Random().Next(10000000, 99999999), "{0}@example.com", pwd);
     }
 
     static string Col(int id, string col) { return TestHost.Scalar("select " + col + " from car_booklists where id=" + id) + ""; }

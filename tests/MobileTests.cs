@@ -13,18 +13,14 @@ using Xunit;
 // A29–A36: mobile home, apply, search, free/busy, maintenance, positions; attachment and picture uploads.
 public class MobileTests
 {
-    static string U() { return Guid.NewGuid().ToString("N").Substring(0, 8); }
+    static string U() { return TestHost.U(); }
     static string D(DateTime t) { return t.ToString("yyyy-MM-dd HH:mm"); }
     static string Month { get { return DateTime.Now.ToString("yyyy-MM"); } }
 
     static int User(string role)
     {
-        string name = "m" + U();
         TestHost.Context("Car/M/default.aspx");
-        TestHost.Exec(TestHost.Con, "insert into users_users (username, displayname, department) values ('" + name + "', N'员" + name + "', N'移动部')");
-        int uid = Convert.ToInt32(TestHost.Scalar("select uid from users_users where username='" + name + "'"));
-        if (role != "") TestHost.Exec(TestHost.Con, "insert into users_usersinroles (uid, rolename) values (" + uid + ", '" + role + "')");
-        return uid;
+        return TestHost.User(role, "员{0}", "移动部");
     }
 
     static string Car(string num)

@@ -22,7 +22,7 @@ using Xunit;
 // "../temp/" is the root's temp/. Excel files are made here with NPOI.
 public class ProfileTests
 {
-    static string U() { return Guid.NewGuid().ToString("N").Substring(0, 8); }
+    static string U() { return TestHost.U(); }
 
     public ProfileTests()
     {

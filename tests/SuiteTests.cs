@@ -17,9 +17,7 @@ public class SuiteTests
 
     static int NewUser(string displayname, string tel = "")
     {
-        string name = "su" + Guid.NewGuid().ToString("N").Substring(0, 12);
-        TestHost.Exec(TestHost.Con, "insert into users_users(username,displayname,tel,password) values('" + name + "',N'" + displayname + "','" + tel + "','')");
-        return Convert.ToInt32(TestHost.Scalar("select uid from users_users where username='" + name + "'"));
+        return TestHost.User("", displayname, "", tel);
     }
 
     static string Roles(int uid)

@@ -176,6 +176,28 @@ public static class TestHost
         return control;
     }
 
+    public static string U() { return Guid.NewGuid().ToString("N").Substring(0, 10); }
+
+    // a new user with a unique user name ({0} in displayname/email stands for it), in role unless empty
+    public static int User(string role, string displayname = "{0}", string department = "", string tel = "", string email = "", string password = "")
+    {
+        string name = "u" + U();
+        using (SqlConnection conn = new SqlConnection(Con))
+        {
+            conn.Open();
+            SqlCommand cmd = new SqlCommand("insert into users_users (username, displayname, department, tel, email, password) values (@u, @d, @dept, @tel, @email, @pwd); select SCOPE_IDENTITY()", conn);
+            cmd.Parameters.AddWithValue("@u", name);
+            cmd.Parameters.AddWithValue("@d", string.Format(displayname, name));
+            cmd.Parameters.AddWithValue("@dept", department);
+            cmd.Parameters.AddWithValue("@tel", tel);
+            cmd.Parameters.AddWithValue("@email", string.Format(email, name));
+            cmd.Parameters.AddWithValue("@pwd", Helper.Encrypt(password));
+            int uid = Convert.ToInt32(cmd.ExecuteScalar());
+            if (role != "") Exec(Con, "insert into users_usersinroles (uid, rolename) values (" + uid + ", N'" + role.Replace("'", "''") + "')");
+            return uid;
+        }
+    }
+
     public static object Scalar(string sql)
     {
         using (SqlConnection conn = new SqlConnection(Con))
