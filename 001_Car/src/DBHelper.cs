@@ -9,11 +9,18 @@ public class DBHelper
 {
     public static readonly DBHelper Instance = new DBHelper();
 
-    SqlCommand CreateCommand(SqlConnection conn, string sql, SqlParameter[] paras)
+    // 在新连接上执行命令，参数用完后移除以便调用方再次使用
+    T Run<T>(string sql, SqlParameter[] paras, Func<SqlCommand, T> action)
     {
-        SqlCommand cmd = new SqlCommand(sql, conn);
-        if (paras != null) cmd.Parameters.AddRange(paras);
-        return cmd;
+        using (SqlConnection conn = new SqlConnection(Helper.GetCon()))
+        {
+            conn.Open();
+            SqlCommand cmd = new SqlCommand(sql, conn);
+            if (paras != null) cmd.Parameters.AddRange(paras);
+            T result = action(cmd);
+            cmd.Parameters.Clear();
+            return result;
+        }
     }
 
     public DataSet ExeDataSet(string sql)
@@ -23,14 +30,7 @@ public class DBHelper
 
     public DataSet ExeDataSet(string sql, SqlParameter[] paras)
     {
-        using (SqlConnection conn = new SqlConnection(Helper.GetCon()))
-        {
-            DataSet ds = new DataSet();
-            SqlCommand cmd = CreateCommand(conn, sql, paras);
-            new SqlDataAdapter(cmd).Fill(ds);
-            cmd.Parameters.Clear();
-            return ds;
-        }
+        return Run(sql, paras, cmd => { DataSet ds = new DataSet(); new SqlDataAdapter(cmd).Fill(ds); return ds; });
     }
 
     public int ExeNonquery(string sql)
@@ -40,14 +40,7 @@ public class DBHelper
 
     public int ExeNonquery(string sql, SqlParameter[] paras)
     {
-        using (SqlConnection conn = new SqlConnection(Helper.GetCon()))
-        {
-            conn.Open();
-            SqlCommand cmd = CreateCommand(conn, sql, paras);
-            int n = cmd.ExecuteNonQuery();
-            cmd.Parameters.Clear();
-            return n;
-        }
+        return Run(sql, paras, cmd => cmd.ExecuteNonQuery());
     }
 
     public object ExeScalar(string sql)
@@ -57,14 +50,7 @@ public class DBHelper
 
     public object ExeScalar(string sql, SqlParameter[] paras)
     {
-        using (SqlConnection conn = new SqlConnection(Helper.GetCon()))
-        {
-            conn.Open();
-            SqlCommand cmd = CreateCommand(conn, sql, paras);
-            object obj = cmd.ExecuteScalar();
-            cmd.Parameters.Clear();
-            return obj;
-        }
+        return Run(sql, paras, cmd => cmd.ExecuteScalar());
     }
 
     // 调用方读完后关闭，连接随之关闭
