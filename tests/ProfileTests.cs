@@ -57,40 +57,14 @@ public class ProfileTests
     }
 
     // a multipart post of the page with one file in FileUpload1 (file null: none chosen), signed in as admin
-    class Upload : SimpleWorkerRequest
-    {
-        readonly string path; readonly byte[] body;
-        const string B = "----profiletest";
-        public Upload(string page, string query, string file, byte[] data, TextWriter output) : base(page, query, output)
-        {
-            path = "/" + page;
-            var ms = new MemoryStream();
-            byte[] head = Encoding.UTF8.GetBytes("--" + B + "\r\nContent-Disposition: form-data; name=\"FileUpload1\"; filename=\"" + file + "\"\r\nContent-Type: application/octet-stream\r\n\r\n");
-            byte[] tail = Encoding.UTF8.GetBytes("\r\n--" + B + "--\r\n");
-            ms.Write(head, 0, head.Length); ms.Write(data ?? new byte[0], 0, data == null ? 0 : data.Length); ms.Write(tail, 0, tail.Length);
-            body = ms.ToArray();
-        }
-        public override string GetHttpVerbName() { return "POST"; }
-        public override string GetFilePath() { return path; }
-        public override string GetUriPath() { return path; }
-        public override string GetPathInfo() { return ""; }
-        public override string GetFilePathTranslated() { return Path.Combine(TestHost.WebRoot, path.TrimStart('/')); }
-        public override string GetKnownRequestHeader(int index)
-        {
-            if (index == HeaderContentType) return "multipart/form-data; boundary=" + B;
-            if (index == HeaderContentLength) return body.Length.ToString();
-            return base.GetKnownRequestHeader(index);
-        }
-        public override byte[] GetPreloadedEntityBody() { return body; }
-        public override bool IsEntireEntityBodyIsPreloaded() { return true; }
-    }
-
     static T Post<T>(T page, string aspx, string query, string file, byte[] data) where T : Page
     {
-        TestHost.Context("profile/" + aspx, query);
-        var ctx = new HttpContext(new Upload("profile/" + aspx, query, file ?? "", data, TestHost.Output));
-        ctx.User = HttpContext.Current.User;
-        HttpContext.Current = ctx;
+        const string B = "----profiletest";
+        var ms = new MemoryStream();
+        byte[] head = Encoding.UTF8.GetBytes("--" + B + "\r\nContent-Disposition: form-data; name=\"FileUpload1\"; filename=\"" + file + "\"\r\nContent-Type: application/octet-stream\r\n\r\n");
+        byte[] tail = Encoding.UTF8.GetBytes("\r\n--" + B + "--\r\n");
+        ms.Write(head, 0, head.Length); ms.Write(data ?? new byte[0], 0, data == null ? 0 : data.Length); ms.Write(tail, 0, tail.Length);
+        TestHost.Context("profile/" + aspx, query, 1, "multipart/form-data; boundary=" + B, ms.ToArray());
         TestHost.Attach(page, true);
         page.Controls.Add(TestHost.Set(page, "FileUpload1", new FileUpload()));
         return page;
@@ -212,6 +186,26 @@ public class ProfileTests
         Assert.Equal(1, back.Rows.Count);
         Assert.Equal("中工" + u, back.Rows[0]["技术职称"]);
         Assert.Equal("员工L" + u, back.Rows[0]["姓名"]);
+    }
+
+    [Fact] // jc: the export and the grid's headings name the columns as ImportJc fills them
+    public void B3_HistoryList_RewardsAndPenalties_ListedUnderTheImportedHeadings()
+    {
+        string u = U();
+        Staff("J" + u);
+        History("jc", "jc.xlsx", Excel(true, Jc, new[] { "J" + u, "2020-01-01", "2020-01-01", "嘉奖", "500", "", "加班", "" }));
+        var page = Page(new staff_history_list(), "staff_history_list.aspx", "types=jc", true);
+        TestHost.Set(page, "txt_displayname", new TextBox { Text = "J" + u });
+        TestHost.Set(page, "txt_dept", new TextBox());
+        TestHost.Set(page, "txt_key", new TextBox());
+        TestHost.Call(page, "Export");
+        DataTable back = ExcelHelper.ExcelToTable("~/temp/" + Path.GetFileName(HttpContext.Current.Response.RedirectLocation));
+        Assert.Equal("嘉奖|500|加班", back.Rows[0]["奖惩类别"] + "|" + back.Rows[0]["奖惩金额"] + "|" + back.Rows[0]["奖惩原因"]);
+
+        var header = new GridViewRow(0, 0, DataControlRowType.Header, DataControlRowState.Normal);
+        for (int i = 0; i < 10; i++) header.Cells.Add(new TableCell());
+        TestHost.Call(page, "gv_edu_RowDataBound", null, new GridViewRowEventArgs(header));
+        Assert.Equal(new[] { "奖惩类别", "奖惩金额", "其他", "奖惩原因" }, header.Cells.Cast<TableCell>().Skip(5).Take(4).Select(c => c.Text).ToArray());
     }
 
     [Fact]

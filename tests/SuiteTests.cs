@@ -3,6 +3,7 @@ using System.Collections.Specialized;
 using System.Configuration;
 using System.IO;
 using System.Linq;
+using System.Text.RegularExpressions;
 using System.Web;
 using System.Web.UI;
 using System.Web.UI.WebControls;
@@ -149,47 +150,44 @@ public class SuiteTests
         Assert.Equal(2, Convert.ToInt32(TestHost.Scalar("select count(*) from users_users where department=N'" + dept + "'")));
     }
 
-    static Dotnet.Admin.Users_SetRight SetRight(string query, bool postBack, params string[] rightRoles)
+    // Users_SetRight.aspx built from its markup, opened, then posted back with its hidden fields (view state),
+    // the right-hand list as the page's script leaves it, and the button; returns the page as first shown
+    static string SetRight(string query, string button, params string[] rightRoles)
     {
-        TestHost.Context("Dotnet/Admin/Users_SetRight.aspx", query);
-        var page = TestHost.Attach(new Dotnet.Admin.Users_SetRight(), postBack);
-        TestHost.Set(page, "lbl_username", new Label());
-        TestHost.Set(page, "Button1", new Button());
-        TestHost.Set(page, "reset", new Button());
-        var mover = TestHost.Set(page, "ctlRoles", new xMover());
-        foreach (string r in rightRoles) mover.RightItems.Add(r);
-        TestHost.Call(page, "Page_Load");
-        return page;
+        string shown = TestHost.Process("Dotnet/Admin/Users_SetRight.aspx", query);
+        string form = "";
+        foreach (Match m in Regex.Matches(shown, "name=\"(__\\w+)\" id=\"\\1\" value=\"([^\"]*)\""))
+            form += m.Groups[1].Value + "=" + HttpUtility.UrlEncode(HttpUtility.HtmlDecode(m.Groups[2].Value)) + "&";
+        TestHost.Process("Dotnet/Admin/Users_SetRight.aspx", query, 1, form + "ctlRoles=" + HttpUtility.UrlEncode(string.Join(";", rightRoles)) + "&" + button + "=x");
+        return shown;
     }
 
-    [Fact] // A42 roles of one user (?id=): shown, then replaced by the right-hand list
+    [Fact] // A42 roles of one user (?id=): shown in the right-hand list, then replaced by it
     public void SetRight_OneUser_ShowsAndSetsRoles()
     {
         int u = NewUser("丙");
         TestHost.Exec(TestHost.Con, "insert into users_usersinroles(uid,rolename) values(" + u + ",'audit')");
-        var page = SetRight("id=" + u, false);
-        var mover = (xMover)typeof(Dotnet.Admin.Users_SetRight).GetField("ctlRoles", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic).GetValue(page);
-        Assert.Contains(mover.RightItems.Cast<ListItem>(), li => li.Text == "audit");
-        Assert.DoesNotContain(mover.LeftItems.Cast<ListItem>(), li => li.Text == "audit");
-        Assert.Contains(mover.LeftItems.Cast<ListItem>(), li => li.Text == "drivers");
-
-        TestHost.Call(SetRight("id=" + u, true, "drivers", "manager"), "Button1_Click");
+        string shown = SetRight("id=" + u, "Button1", "drivers", "manager");
+        string left = shown.Substring(shown.IndexOf("ctlRoles_leftlstbox")), right = shown.Substring(shown.IndexOf("ctlRoles_rightlstbox"));
+        Assert.Contains("<option value=\"audit\">", right.Substring(0, right.IndexOf("</select>")));
+        Assert.DoesNotContain("<option value=\"audit\">", left.Substring(0, left.IndexOf("</select>")));
+        Assert.Contains("<option value=\"drivers\">", left.Substring(0, left.IndexOf("</select>")));
         Assert.Equal("drivers;manager;", Roles(u));
     }
 
-    [Fact] // A42 roles of many users (?uids=): add keeps the old roles, reset replaces them; junk ids dropped
+    [Fact] // A42 roles of many users (?uids=): 更新角色 keeps the old roles, 重置角色 replaces them; junk ids dropped
     public void SetRight_ManyUsers_AddKeepsOldRoles_ResetReplaces()
     {
         int a = NewUser("丁"), b = NewUser("戊");
         TestHost.Exec(TestHost.Con, "insert into users_usersinroles(uid,rolename) values(" + a + ",'audit')");
         string q = "uids=" + a + ",abc," + b + ",1 or 1=1";
 
-        TestHost.Call(SetRight(q, true, "drivers"), "Button1_Click");
-        TestHost.Call(SetRight(q, true, "drivers"), "Button1_Click"); // no duplicate
+        SetRight(q, "Button1", "drivers");
+        SetRight(q, "Button1", "drivers"); // no duplicate
         Assert.Equal("audit;drivers;", Roles(a));
         Assert.Equal("drivers;", Roles(b));
 
-        TestHost.Call(SetRight(q, true, "manager"), "reset_Click");
+        SetRight(q, "reset", "manager");
         Assert.Equal("manager;", Roles(a));
         Assert.Equal("manager;", Roles(b));
         Assert.Equal("administrators;", Roles(1));

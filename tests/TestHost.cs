@@ -36,6 +36,8 @@ public static class TestHost
             AppDomain.CurrentDomain.SetData(".appVPath", "/");
             AppDomain.CurrentDomain.SetData(".hostingVirtualPath", "/");
             AppDomain.CurrentDomain.SetData(".hostingInstallDir", "/usr/lib/mono/4.5");
+            // as the web server marks its application domain: web.config files are read and pages build from their markup
+            AppDomain.CurrentDomain.SetData(".:!MonoAspNetHostedApp!:.", "yes");
             ResetDatabase();
             clientConfig = ConfigSystem.GetValue(null);
             foreach (string name in new[] { "cache", "internalCache" })
@@ -100,11 +102,12 @@ public static class TestHost
     static readonly System.Reflection.FieldInfo ConfigSystem = typeof(ConfigurationManager).GetField("configSystem", System.Reflection.BindingFlags.Static | System.Reflection.BindingFlags.NonPublic);
     static object clientConfig;
 
-    public static HttpContext Context(string page, string query = "", int uid = 1)
+    // (body: a POST of that content type)
+    public static HttpContext Context(string page, string query = "", int uid = 1, string contentType = null, byte[] body = null)
     {
         Init();
         Output = new StringWriter();
-        HttpContext ctx = new HttpContext(new WorkerRequest(page, query, Output));
+        HttpContext ctx = new HttpContext(new WorkerRequest(page, query, Output, contentType, body));
         HttpContext.Current = ctx;
         ConfigSystem.SetValue(null, clientConfig);
         System.Threading.Thread.CurrentThread.CurrentCulture = System.Threading.Thread.CurrentThread.CurrentUICulture = new System.Globalization.CultureInfo("zh-CN");
@@ -118,12 +121,36 @@ public static class TestHost
 
     class WorkerRequest : SimpleWorkerRequest
     {
-        readonly string path;
-        public WorkerRequest(string page, string query, TextWriter output) : base(page, query, output) { path = "/" + page; }
+        readonly string path, contentType;
+        readonly byte[] body;
+        public WorkerRequest(string page, string query, TextWriter output, string contentType, byte[] body) : base(page, query, output)
+        {
+            path = "/" + page;
+            this.contentType = contentType;
+            this.body = body;
+        }
+        public override string GetHttpVerbName() { return body == null ? "GET" : "POST"; }
+        public override string GetKnownRequestHeader(int index)
+        {
+            if (body != null && index == HeaderContentType) return contentType;
+            if (body != null && index == HeaderContentLength) return body.Length.ToString();
+            return base.GetKnownRequestHeader(index);
+        }
+        public override byte[] GetPreloadedEntityBody() { return body; }
+        public override bool IsEntireEntityBodyIsPreloaded() { return true; }
         public override string GetFilePath() { return path; }
         public override string GetUriPath() { return path; }
         public override string GetPathInfo() { return ""; }
         public override string GetFilePathTranslated() { return Path.Combine(WebRoot, path.TrimStart('/')); }
+    }
+
+    // the page built from its markup as the site builds it, run through its own request processing
+    // (form: the posted fields, e.g. "__VIEWSTATE=..&Button1=.."); returns what it wrote
+    public static string Process(string page, string query, int uid = 1, string form = null)
+    {
+        HttpContext ctx = Context(page, query, uid, "application/x-www-form-urlencoded", form == null ? null : Encoding.UTF8.GetBytes(form));
+        PageParser.GetCompiledPageInstance("/" + page, Path.Combine(WebRoot, page), ctx).ProcessRequest(ctx);
+        return Written(ctx);
     }
 
     // what the page wrote so far (Helper.Result scripts, Response.Write)

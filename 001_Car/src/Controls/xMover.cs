@@ -1,6 +1,8 @@
 using System;
 using System.Collections;
+using System.Collections.Generic;
 using System.Collections.Specialized;
+using System.Linq;
 using System.Web.UI;
 using System.Web.UI.WebControls;
 
@@ -24,11 +26,27 @@ namespace Dotnetcms.Controls
             get { return Items("right"); }
         }
 
+        readonly Dictionary<string, ListItemCollection> lists = new Dictionary<string, ListItemCollection>();
+
+        // view state keeps each list as its items' values (a ListItemCollection cannot be serialized)
         ListItemCollection Items(string side)
         {
-            ListItemCollection items = ViewState[side] as ListItemCollection;
-            if (items == null) ViewState[side] = items = new ListItemCollection();
+            ListItemCollection items;
+            if (!lists.TryGetValue(side, out items))
+            {
+                lists[side] = items = new ListItemCollection();
+                foreach (string value in ViewState[side] as string[] ?? new string[0]) items.Add(value);
+            }
             return items;
+        }
+
+        protected override object SaveViewState()
+        {
+            foreach (string side in new[] { "left", "right" })
+            {
+                ViewState[side] = Items(side).Cast<ListItem>().Select(li => li.Value).ToArray();
+            }
+            return base.SaveViewState();
         }
 
         public override void DataBind()
