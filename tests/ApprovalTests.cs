@@ -265,6 +265,19 @@ public class ApprovalTests
     }
 
     [Fact]
+    public void A13_ReturnList_OperatorSeesEveryDispatchedCar_DriverOnlyTheirOwn()
+    {
+        int driver = User("drivers"), other = User("drivers");
+        int mine = App(0, 0, "audit3status=1, carid=" + Car(driver) + ", duid=" + driver, -2);
+        int theirs = App(0, 0, "audit3status=1, carid=" + Car(other) + ", duid=" + other, -2);
+        object driverList = List(new Car.Car.Back(), driver, "x").DataSource;
+        Assert.True(Has(driverList, mine));
+        Assert.False(Has(driverList, theirs));
+        object operatorList = List(new Car.Car.Back(), User("admin operator"), "x").DataSource;
+        Assert.True(Has(operatorList, mine) && Has(operatorList, theirs));
+    }
+
+    [Fact]
     public void A14_MyTask_ShowsADriverOnlyTheirOwnDispatchedTrips()
     {
         int driver = User("drivers"), other = User("drivers");

@@ -57,7 +57,7 @@ public class staff_history_list : System.Web.UI.Page
                 sql = "select displayname as 姓名,dept 部门, status 状态,from1 开始时间,to1 结束时间,school 原部门,company 新部门,degree 原职务,hr_6.majorin 新职务, hr_6.note 备注  from hr_6 inner  join hr_profiles\r\non hr_6.staffid=hr_profiles.staffid  ";
                 break;
             case "jc":
-                sql = "select displayname as 姓名,dept 部门, status 状态,from1 开始时间,to1 结束时间,school 奖惩原因,company 奖惩类别,degree 其他,hr_6.majorin 奖惩金额, hr_6.note 备注  from hr_6 inner  join hr_profiles\r\non hr_6.staffid=hr_profiles.staffid  ";
+                sql = "select displayname as 姓名,dept 部门, status 状态,from1 开始时间,to1 结束时间,school 奖惩类别,company 奖惩金额,degree 其他,hr_6.majorin 奖惩原因, hr_6.note 备注  from hr_6 inner  join hr_profiles\r\non hr_6.staffid=hr_profiles.staffid  ";
                 break;
             case "other":
                 sql = "select displayname as 姓名,dept 部门, status 状态,from1 开始时间,to1 结束时间,school 体检结果,company 体检医院,degree 其他,hr_6.majorin 体检说明, hr_6.note 备注  from hr_6 inner  join hr_profiles\r\non hr_6.staffid=hr_profiles.staffid  ";
@@ -142,10 +142,10 @@ public class staff_history_list : System.Web.UI.Page
                     e.Row.Cells[8].Text = "新职务";
                     break;
                 case "jc":
-                    e.Row.Cells[5].Text = "奖惩原因";
-                    e.Row.Cells[6].Text = "奖惩类别";
+                    e.Row.Cells[5].Text = "奖惩类别";
+                    e.Row.Cells[6].Text = "奖惩金额";
                     e.Row.Cells[7].Text = "其他";
-                    e.Row.Cells[8].Text = "奖惩金额";
+                    e.Row.Cells[8].Text = "奖惩原因";
                     break;
                 case "other":
                     e.Row.Cells[5].Text = "体检结果";

@@ -47,7 +47,7 @@ namespace Car.Car
         {
             string sql = " select id, isback, udept, udisplayname, begintime, endtime, reason, process, appusername,backnote from car_booklists where carid>0 ";
 
-            if (UserHelper.IsInAnyRoles(ConstVar.Operator))
+            if (!UserHelper.IsInAnyRoles(ConstVar.Operator))
             {
                 // 只显示本人信息 
                 sql += " and duid=" + uid;
