@@ -294,12 +294,13 @@ public class ApprovalTests
         Assert.Equal("gray", p.isOld(DateTime.Now.AddHours(-1)));
     }
 
-    static Car.Car.Search Search(string reason, string types, string appType)
+    static Car.Car.Search Search(string reason, string types, string appType, string cars = "")
     {
         var p = new Car.Car.Search();
         TestHost.Context("Car/Car/Search.aspx", "", 1);
         TestHost.Attach(p);
-        foreach (string f in new[] { "txt_udept", "txt_startdate", "txt_enddate", "txt_udisplayname", "txt_drivers", "txt_cars" }) TestHost.Set(p, f, new TextBox());
+        foreach (string f in new[] { "txt_udept", "txt_startdate", "txt_enddate", "txt_udisplayname", "txt_drivers" }) TestHost.Set(p, f, new TextBox());
+        TestHost.Set(p, "txt_cars", new TextBox { Text = cars });
         TestHost.Set(p, "txt_reason", new TextBox { Text = reason });
         foreach (string f in new[] { "lt_drivers", "lt_car", "lt_depts" }) TestHost.Set(p, f, new Literal());
         foreach (var rb in new[] { new[] { "rbl_types", "all", "yes", "no", types }, new[] { "rbl_app_type", "all", "normal", "cancel", appType } })
@@ -328,6 +329,15 @@ public class ApprovalTests
         Assert.Equal(1, Field<ListView>(Search(reason, "yes", "cancel"), "lv_lists").Items.Count);
         Assert.Equal(0, Field<ListView>(Search(reason, "no", "all"), "lv_lists").Items.Count);
         Assert.Equal(0, Field<ListView>(Search(reason, "all", "normal"), "lv_lists").Items.Count);
+    }
+
+    [Fact] // the page lower-cases its SQL; SQL Server compares case-insensitively
+    public void A15_Search_ByCarWhosePlateHasCapitals()
+    {
+        int id = App(0, 0, "audit3status=1, carid=3, carname=N'商务车', carnum=N'沪A-12345'", 3);
+        string reason = Col(id, "reason");
+        Assert.Equal(1, Field<ListView>(Search(reason, "all", "all", "商务车(沪A-12345);"), "lv_lists").Items.Count);
+        Assert.Equal(0, Field<ListView>(Search(reason, "all", "all", "商务车(沪A-12346);"), "lv_lists").Items.Count);
     }
 
     static string[] Counts(int uid)

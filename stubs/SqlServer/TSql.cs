@@ -343,7 +343,7 @@ sealed class Rewriter(Func<string, string> mapDb, Func<string> currentDb)
             bool plus = t[i].IsOp("+");
             i++;
             string right = Multiplicative(t, ref i, e);
-            left = plus ? $"tsql_add({left}, {right})" : $"{left} - {right}";
+            left = plus ? NoCase($"tsql_add({left}, {right})") : $"{left} - {right}";
         }
         return left;
     }
@@ -462,9 +462,9 @@ sealed class Rewriter(Func<string, string> mapDb, Func<string> currentDb)
             case "datepart": return $"tsql_datepart({Unit(0)}, {A(1)})";
             case "year": case "month": case "day": return $"tsql_datepart('{name}', {A(0)})";
             case "charindex": return $"instr({A(1)}, {A(0)})";
-            case "substring": return $"substr({All()})";
-            case "left": return $"substr({A(0)}, 1, {A(1)})";
-            case "right": return $"substr({A(0)}, -({A(1)}))";
+            case "substring": return NoCase($"substr({All()})");
+            case "left": return NoCase($"substr({A(0)}, 1, {A(1)})");
+            case "right": return NoCase($"substr({A(0)}, -({A(1)}))");
             case "newid": return "lower(hex(randomblob(16)))";
             case "db_name": return TSql.Literal(currentDb());
             case "suser_sname": case "user_name": case "suser_name": return "'dbo'";
@@ -474,17 +474,21 @@ sealed class Rewriter(Func<string, string> mapDb, Func<string> currentDb)
             case "convert":
                 {
                     string type = TypeName(t, args[0].S, args[0].E);
-                    return $"tsql_cast({A(1)}, '{type}', {(args.Count > 2 ? A(2) : "NULL")})";
+                    return NoCase($"tsql_cast({A(1)}, '{type}', {(args.Count > 2 ? A(2) : "NULL")})");
                 }
             case "cast":
                 {
                     int asAt = TSql.FindKw(t, "as", s, e);
                     if (asAt < 0) return $"({All()})";
-                    return $"tsql_cast({Rw(t, s, asAt)}, '{TypeName(t, asAt + 1, e)}', NULL)";
+                    return NoCase($"tsql_cast({Rw(t, s, asAt)}, '{TypeName(t, asAt + 1, e)}', NULL)");
                 }
             default: return $"{name}({All()})";
         }
     }
+
+    // SQL Server's default collation is case-insensitive; SQLite compares a function's text result as
+    // BINARY unless it is given a collation, as the columns are (numbers are not affected)
+    static string NoCase(string expr) => $"({expr} COLLATE NOCASE)";
 
     static string TypeName(List<Tok> t, int s, int e) =>
         s < e ? string.Concat(t.Skip(s).Take(e - s).Select(x => x.Text)).ToLowerInvariant().Replace("'", "") : "nvarchar";
