@@ -1,5 +1,5 @@
 #!/usr/bin/env bash
-# Starts the stand-ins and the two web applications on 127.0.0.1 (build first: bash build.sh).
+# Starts the stand-ins and the two web applications on 127.0.0.1 (build first: dotnet build Enterprise.sln).
 #   SQL Server stand-in 127.0.0.1:1433 (sa / Sa123456), SMTP 127.0.0.1:2525, SMS 127.0.0.1:8025,
 #   LDAP 127.0.0.1:389 (slapd), mono-fastcgi-server4 127.0.0.1:9000, nginx http://127.0.0.1:8080/
 # Logs, data and pid files go to $RUN_DIR (default /tmp/car-run). "bash start.sh stop" stops them.

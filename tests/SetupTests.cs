@@ -62,6 +62,12 @@ public class SetupTests
         }
     }
 
+    static string Modes(params string[] paths)
+    {
+        var stat = System.Diagnostics.Process.Start(new System.Diagnostics.ProcessStartInfo("stat", "-c %A \"" + string.Join("\" \"", paths) + "\"") { UseShellExecute = false, RedirectStandardOutput = true });
+        return stat.StandardOutput.ReadToEnd().Trim().Replace("\n", " ");
+    }
+
     [Fact]
     public void InstallStepsBuildDatabaseAndLogin()
     {
@@ -88,6 +94,9 @@ public class SetupTests
 
         Assert.True((bool)Run("WriteWebConfig", Path.Combine(dir, "web.config"), site));
         Assert.Contains("User ID=setupuser", File.ReadAllText(Path.Combine(dir, "web.config")));
+
+        Assert.True((bool)Run("SetPathRights", dir));
+        Assert.Equal("drwxrwxrwx -rw-rw-rw-", Modes(dir, Path.Combine(dir, "app_data/car.sql")));
     }
 
     [Fact]

@@ -93,6 +93,13 @@ namespace Setup
                     dInfo.Attributes = FileAttributes.Normal;
                 }
 
+                if (Environment.OSVersion.Platform == PlatformID.Unix)
+                {
+                    // No Windows ACLs here: the same rights as file modes, for the folder and everything below it.
+                    System.Diagnostics.Process.Start("chmod", "-R a+rwX \"" + pathname + "\"").WaitForExit();
+                    return true;
+                }
+
                 DirectorySecurity dSecurity = dInfo.GetAccessControl();
                 // This grants Everyone full control, inherited by files and subfolders.
                 // AddAccessRule merges the rule with the existing ones rather than replacing them.
