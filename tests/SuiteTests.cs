@@ -7,7 +7,6 @@ using System.Text.RegularExpressions;
 using System.Web;
 using System.Web.UI;
 using System.Web.UI.WebControls;
-using Dotnetcms.Controls;
 using Xunit;
 
 // Suite pages shared with the other modules: AD sign-in (A1), SMS settings (A38), denied page (A39), vote admin
@@ -168,10 +167,10 @@ public class SuiteTests
         int u = NewUser("丙");
         TestHost.Exec(TestHost.Con, "insert into users_usersinroles(uid,rolename) values(" + u + ",'audit')");
         string shown = SetRight("id=" + u, "Button1", "drivers", "manager");
-        string left = shown.Substring(shown.IndexOf("ctlRoles_leftlstbox")), right = shown.Substring(shown.IndexOf("ctlRoles_rightlstbox"));
-        Assert.Contains("<option value=\"audit\">", right.Substring(0, right.IndexOf("</select>")));
-        Assert.DoesNotContain("<option value=\"audit\">", left.Substring(0, left.IndexOf("</select>")));
-        Assert.Contains("<option value=\"drivers\">", left.Substring(0, left.IndexOf("</select>")));
+        string left = Regex.Match(shown, "ctlRoles_leftlstbox.*?</select>").Value, right = Regex.Match(shown, "ctlRoles_rightlstbox.*?</select>").Value;
+        Assert.Contains("<option value=\"audit\">", right);
+        Assert.DoesNotContain("<option value=\"audit\">", left);
+        Assert.Contains("<option value=\"drivers\">", left);
         Assert.Equal("drivers;manager;", Roles(u));
     }
 
