@@ -81,7 +81,9 @@ public class SetupTests
         File.Copy(Path.Combine(TestHost.Repo, "001_Car/src/app_data/car.sql"), Path.Combine(dir, "app_data/car.sql"));
         File.Copy(Path.Combine(TestHost.Repo, "001_Car/src/web.config"), Path.Combine(dir, "web.config"));
         string dbSa = new SqlConnectionStringBuilder(master) { InitialCatalog = "carsetup" }.ConnectionString;
-        Run("RunSql", Path.Combine(dir, "app_data/car.sql"), dbSa);
+        Assert.True((bool)Run("RunSql", Path.Combine(dir, "app_data/car.sql"), dbSa));
+        File.WriteAllText(Path.Combine(dir, "bad.sql"), "create table t1 (id int)\nGO\nselect * from no_such_table");
+        Assert.False((bool)Run("RunSql", Path.Combine(dir, "bad.sql"), dbSa));
 
         BaseCheck.SetDbUserNameAndPwd(master, "carsetup", "setupuser", "Setup_123");
         string site = new SqlConnectionStringBuilder(dbSa) { UserID = "setupuser", Password = "Setup_123" }.ConnectionString;
@@ -96,7 +98,7 @@ public class SetupTests
         Assert.Contains("User ID=setupuser", File.ReadAllText(Path.Combine(dir, "web.config")));
 
         Assert.True((bool)Run("SetPathRights", dir));
-        Assert.Equal("drwxrwxrwx -rw-rw-rw-", Modes(dir, Path.Combine(dir, "app_data/car.sql")));
+        Assert.Equal("drwxrwxr-x -rw-rw-r--", Modes(dir, Path.Combine(dir, "app_data/car.sql")));
     }
 
     [Fact]

@@ -100,7 +100,7 @@ namespace Setup
                 // before it is enabled, and the database user must exist before it joins db_owner.
                 try
                 {
-                    SqlConnection db1 = new SqlConnection(conn);
+                    using SqlConnection db1 = new SqlConnection(conn);
                     SqlCommand command1 = new SqlCommand(sql3);
                     command1.Connection = db1;
                     db1.Open();
@@ -113,7 +113,7 @@ namespace Setup
                 }
                 try
                 {
-                    SqlConnection db1 = new SqlConnection(conn);
+                    using SqlConnection db1 = new SqlConnection(conn);
                     SqlCommand command1 = new SqlCommand(sql2);
                     command1.Connection = db1;
                     db1.Open();
@@ -126,7 +126,7 @@ namespace Setup
                 }
                 try
                 {
-                    SqlConnection db1 = new SqlConnection(conn);
+                    using SqlConnection db1 = new SqlConnection(conn);
                     SqlCommand command1 = new SqlCommand(sql4);
                     command1.Connection = db1;
                     db1.Open();
@@ -140,7 +140,7 @@ namespace Setup
 
                 try
                 {
-                    SqlConnection db1 = new SqlConnection(conn);
+                    using SqlConnection db1 = new SqlConnection(conn);
                     SqlCommand command1 = new SqlCommand(sql5);
                     command1.Connection = db1;
                     db1.Open();

@@ -20,7 +20,7 @@ namespace Setup
         {
             lbl_path.Text = @"HKEY_LOCAL_MACHINE\SOFTWARE\Microsoft\NET Framework Setup\NDP\v4\Full";
             Microsoft.Win32.RegistryKey local = Microsoft.Win32.Registry.LocalMachine;
-            Microsoft.Win32.RegistryKey def = local.OpenSubKey(@"SOFTWARE\Microsoft\NET Framework Setup\NDP\", true);
+            Microsoft.Win32.RegistryKey def = local.OpenSubKey(@"SOFTWARE\Microsoft\NET Framework Setup\NDP\", false);
 
             // A missing v4\Full key or Release value, or a value that is not a number, throws and
             // lands in the catch. That shows as a failed check, not as an old version.

@@ -84,7 +84,7 @@ namespace Setup
         {
             try
             {
-                string user = "Everyone";
+                string user = "IIS_IUSRS";
                 System.IO.DirectoryInfo dInfo = new System.IO.DirectoryInfo(pathname);
 
                 // Assigning Normal clears every attribute, not only ReadOnly.
@@ -95,15 +95,17 @@ namespace Setup
 
                 if (Environment.OSVersion.Platform == PlatformID.Unix)
                 {
-                    // No Windows ACLs here: the same rights as file modes, for the folder and everything below it.
-                    System.Diagnostics.Process.Start("chmod", "-R a+rwX \"" + pathname + "\"").WaitForExit();
+                    // No Windows ACLs here: the same rights as file modes, for the folder and everything below it
+                    // (read and write for its owner and group, no write for other accounts).
+                    System.Diagnostics.Process.Start("chmod", "-R ug+rwX,o-w \"" + pathname + "\"").WaitForExit();
                     return true;
                 }
 
                 DirectorySecurity dSecurity = dInfo.GetAccessControl();
-                // This grants Everyone full control, inherited by files and subfolders.
+                // This grants the IIS worker processes' group modify rights (read, write, delete; no
+                // change of rights or owner), inherited by files and subfolders.
                 // AddAccessRule merges the rule with the existing ones rather than replacing them.
-                dSecurity.AddAccessRule(new FileSystemAccessRule(user, FileSystemRights.FullControl, InheritanceFlags.ObjectInherit | InheritanceFlags.ContainerInherit, PropagationFlags.None, AccessControlType.Allow));
+                dSecurity.AddAccessRule(new FileSystemAccessRule(user, FileSystemRights.Modify, InheritanceFlags.ObjectInherit | InheritanceFlags.ContainerInherit, PropagationFlags.None, AccessControlType.Allow));
                 dInfo.SetAccessControl(dSecurity);
                 return true;
 
@@ -172,7 +174,7 @@ namespace Setup
             try
             {
 
-                SqlConnection db = new SqlConnection(conn);
+                using SqlConnection db = new SqlConnection(conn);
                 SqlCommand command = new SqlCommand(sql);
                 command.Connection = db;
                 db.Open();
@@ -200,7 +202,7 @@ namespace Setup
             try
             {
 
-                SqlConnection db = new SqlConnection(conn);
+                using SqlConnection db = new SqlConnection(conn);
                 SqlCommand command = new SqlCommand(sql);
                 command.Connection = db;
                 db.Open();
@@ -323,7 +325,7 @@ namespace Setup
         /// </summary>
         /// <param name="sqlpath">脚本地址</param>
         /// <param name="con">连接地址</param>
-        public static void RunSql(string sqlpath, string con)
+        public static bool RunSql(string sqlpath, string con)
         {
             string filePath = sqlpath;
 
@@ -353,16 +355,18 @@ namespace Setup
                         // CommandTimeout is in seconds.
                         cmd.CommandTimeout = 30000;
                         // A failing batch ends the whole run, because the catch is outside the
-                        // loop. Batches before it stay applied.
+                        // loop, and the run returns false. Batches before it stay applied.
                         cmd.ExecuteNonQuery();
                     }
 
                 }
+                return true;
             }
             catch (Exception ex)
             {
 
                 WriteLog(ex.Message);
+                return false;
             }
             finally
             {

@@ -1,6 +1,6 @@
 // Setup's entry point: the two checks (CheckNet, then CheckIIS; each window is closed to go on), then
 // the install steps of Common, BaseCheck and Win2008 with the settings in App.config. Each step logs its
-// own failures to errorlog.txt in the current folder.
+// own failures to errorlog.txt in the current folder; a failed schema script stops the install.
 using System;
 using System.Configuration;
 using System.Data.SqlClient;
@@ -31,8 +31,11 @@ namespace Setup
                 return;
             }
             Common.DeleteDatabase(master, db);
-            if (Common.CreateDatabase(master, db))
-                Common.RunSql(Common.SqlScript, dbSa);
+            if (Common.CreateDatabase(master, db) && !Common.RunSql(Common.SqlScript, dbSa))
+            {
+                MessageBox.Show("数据库脚本执行失败，详见 errorlog.txt");
+                return;
+            }
             BaseCheck.ChangeMSSQLSecurity(false);
             BaseCheck.SetDbUserNameAndPwd(master, db, s["DbUser"], s["DbPassword"]);
             Common.WriteWebConfig(Path.Combine(app, "web.config"), site);

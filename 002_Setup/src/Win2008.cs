@@ -35,7 +35,7 @@ namespace Setup
                         string groupId = element["groupId"].ToString();
 
                         // The match is on the exact description text. Only allowed is changed, and
-                        // all errors are ignored.
+                        // errors are logged.
                         if (description == "ASP.NET v4.0.30319")
                         {
                             element["allowed"] = true;
@@ -47,9 +47,9 @@ namespace Setup
 
                 }
             }
-            catch
+            catch (Exception ex)
             {
-
+                Common.WriteLog(ex.Message);
             }
         }
 
@@ -63,7 +63,7 @@ namespace Setup
             try
             {
 
-                ServerManager manager = new ServerManager();
+                using ServerManager manager = new ServerManager();
 
                 // Every method targets the site named "Default Web Site" and addresses
                 // applications as "/" plus the name, so vdir must be passed without a leading
@@ -92,7 +92,7 @@ namespace Setup
             try
             {
 
-                ServerManager manager = new ServerManager();
+                using ServerManager manager = new ServerManager();
 
                 Site site = manager.Sites["Default Web Site"];
 
@@ -117,7 +117,7 @@ namespace Setup
         {
             try
             {
-                ServerManager manager = new ServerManager();
+                using ServerManager manager = new ServerManager();
 
                 ApplicationPool pool = manager.ApplicationPools[appPoolName];
 
@@ -136,7 +136,7 @@ namespace Setup
         {
             try
             {
-                ServerManager manager = new ServerManager();
+                using ServerManager manager = new ServerManager();
                 // If the pool name already exists, Add throws and none of the settings below are
                 // applied.
                 manager.ApplicationPools.Add(appPoolName);
@@ -166,7 +166,7 @@ namespace Setup
 
             try
             {
-                ServerManager manager = new ServerManager();
+                using ServerManager manager = new ServerManager();
 
                 Site site = manager.Sites["Default Web Site"];
 
