@@ -104,6 +104,7 @@ public class ProfileTests
         Assert.Equal(new DateTime(2024, 3, 5), Q("select joinin from hr_profiles where staffcode='S" + u + "'"));
         Assert.Equal(DBNull.Value, Q("select birthday from hr_profiles where staffcode='S" + u + "'"));
         Assert.Equal(DBNull.Value, Q("select deptid from hr_profiles where staffcode='T" + u + "'"));
+        Assert.Equal("无此部门", Q("select dept from hr_profiles where staffcode='T" + u + "'"));
     }
 
     [Fact]
@@ -139,6 +140,9 @@ public class ProfileTests
         var staff = Post(new staff_staff_Import(), "staff_staff_Import.aspx", "", "staff.txt", Encoding.UTF8.GetBytes("中文姓名\n张" + u));
         TestHost.Call(staff, "Button1_Click");
         Assert.Contains("请选择Excel文件", Written());
+        staff = Post(new staff_staff_Import(), "staff_staff_Import.aspx", "", null, null);
+        TestHost.Call(staff, "Button1_Click");
+        Assert.Contains("请选择文件", Written());
         History("edu", "edu.csv", Encoding.UTF8.GetBytes("员工号,开始日期\nX" + u + ",2001-1-1"));
         Assert.Contains("请选择Excel文件", Written());
         History("edu", null, null);
@@ -229,7 +233,9 @@ public class ProfileTests
     public void B5_ExportFields_TicksTheUsedFields_SavesTheChoice()
     {
         string used = "~/temp/used" + U() + ".xml";
-        File.Copy(Path.Combine(TestHost.Repo, "003_profileprofile/src/app_data/profile_field_used.xml"), Path.Combine(TestHost.WebRoot, "temp", Path.GetFileName(used)));
+        string usedFile = Path.Combine(TestHost.WebRoot, "temp", Path.GetFileName(used));
+        File.WriteAllText(usedFile, File.ReadAllText(Path.Combine(TestHost.Repo, "003_profileprofile/src/app_data/profile_field_used.xml"))
+            .Replace("<fields>", "<fields><field><name>gone</name><value>已删字段</value></field>")); // a field no longer in the full list
         Func<bool, staff_export_field> open = pb =>
         {
             var p = Page(new staff_export_field(), "staff_export_field.aspx", "", pb);

@@ -36,9 +36,10 @@ public class staff_export_field : System.Web.UI.Page
                 // An empty value marks a field as not chosen; only non-empty rows tick a box.
                 if (dr_used["value"].ToString() != "")
                 {
-                    // Items are matched by display text, not by name, so the text in the used file
-                    // has to equal the text in the full list.
-                    cbl_fileds.Items.FindByText(dr_used["value"].ToString()).Selected = true;
+                    // Items are matched by display text, not by name; a text no longer in the full
+                    // list ticks nothing.
+                    ListItem item = cbl_fileds.Items.FindByText(dr_used["value"].ToString());
+                    if (item != null) item.Selected = true;
 
                 }
             }

@@ -37,9 +37,9 @@ namespace profile.profile
                 Helper.Result(this, "请选择Excel文件");
                 return;
             }
-            // The name is built only from the current second, so two uploads in the same second
-            // share a path and the later SaveAs overwrites the earlier file.
-            filePath = "../temp/" + DateTime.Now.ToString("yyyyMMddHHmmss") + extension;
+            // The name is the current second and a new guid, so two uploads in the same second
+            // get their own files.
+            filePath = "../temp/" + DateTime.Now.ToString("yyyyMMddHHmmss") + Guid.NewGuid().ToString("N") + extension;
             FileUpload1.SaveAs(Server.MapPath(filePath));
             fileUrl = filePath;
             System.Data.DataTable dt = ExcelHelper.ExcelToTable(fileUrl);
@@ -121,7 +121,7 @@ namespace profile.profile
         /// </summary>
         public void ImportEdu(System.Data.DataTable table,string types)
         {
-            System.Data.SqlClient.SqlConnection conn = new System.Data.SqlClient.SqlConnection(Helper.GetCon());
+            using System.Data.SqlClient.SqlConnection conn = new System.Data.SqlClient.SqlConnection(Helper.GetCon());
             System.Data.SqlClient.SqlCommand cmd = new System.Data.SqlClient.SqlCommand();
             cmd.Connection = conn;
             cmd.CommandTimeout = 900;
@@ -173,7 +173,7 @@ namespace profile.profile
         /// </summary>
         public void ImportWorks(System.Data.DataTable table, string types)
         {
-            System.Data.SqlClient.SqlConnection conn = new System.Data.SqlClient.SqlConnection(Helper.GetCon());
+            using System.Data.SqlClient.SqlConnection conn = new System.Data.SqlClient.SqlConnection(Helper.GetCon());
             System.Data.SqlClient.SqlCommand cmd = new System.Data.SqlClient.SqlCommand();
             cmd.Connection = conn;
             cmd.CommandTimeout = 900;
@@ -221,7 +221,7 @@ namespace profile.profile
         /// </summary>
         public void ImportTech(System.Data.DataTable table, string types)
         {
-            System.Data.SqlClient.SqlConnection conn = new System.Data.SqlClient.SqlConnection(Helper.GetCon());
+            using System.Data.SqlClient.SqlConnection conn = new System.Data.SqlClient.SqlConnection(Helper.GetCon());
             System.Data.SqlClient.SqlCommand cmd = new System.Data.SqlClient.SqlCommand();
             cmd.Connection = conn;
             cmd.CommandTimeout = 900;
@@ -269,7 +269,7 @@ namespace profile.profile
         /// </summary>
         public void ImportPromote(System.Data.DataTable table, string types)
         {
-            System.Data.SqlClient.SqlConnection conn = new System.Data.SqlClient.SqlConnection(Helper.GetCon());
+            using System.Data.SqlClient.SqlConnection conn = new System.Data.SqlClient.SqlConnection(Helper.GetCon());
             System.Data.SqlClient.SqlCommand cmd = new System.Data.SqlClient.SqlCommand();
             cmd.Connection = conn;
             cmd.CommandTimeout = 900;
@@ -317,7 +317,7 @@ namespace profile.profile
         /// </summary>
         public void ImportJc(System.Data.DataTable table, string types)
         {
-            System.Data.SqlClient.SqlConnection conn = new System.Data.SqlClient.SqlConnection(Helper.GetCon());
+            using System.Data.SqlClient.SqlConnection conn = new System.Data.SqlClient.SqlConnection(Helper.GetCon());
             System.Data.SqlClient.SqlCommand cmd = new System.Data.SqlClient.SqlCommand();
             cmd.Connection = conn;
             cmd.CommandTimeout = 900;
@@ -364,7 +364,7 @@ namespace profile.profile
         /// </summary>
         public void ImportOther(System.Data.DataTable table, string types)
         {
-            System.Data.SqlClient.SqlConnection conn = new System.Data.SqlClient.SqlConnection(Helper.GetCon());
+            using System.Data.SqlClient.SqlConnection conn = new System.Data.SqlClient.SqlConnection(Helper.GetCon());
             System.Data.SqlClient.SqlCommand cmd = new System.Data.SqlClient.SqlCommand();
             cmd.Connection = conn;
             cmd.CommandTimeout = 900;

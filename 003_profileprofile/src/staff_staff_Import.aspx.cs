@@ -18,7 +18,7 @@ namespace profile.profile
         protected void Button1_Click(object sender, EventArgs e)
         {
             string exel_url = "";
-            // With no uploaded file, exel_url stays empty and is still passed to ExcelToTable.
+            // With no uploaded file the import is refused.
             if (FileUpload1.HasFile)
             {
                 string extension = System.IO.Path.GetExtension(FileUpload1.PostedFile.FileName);
@@ -27,8 +27,13 @@ namespace profile.profile
                     Helper.Result(this, "请选择Excel文件");
                     return;
                 }
-                exel_url = "../temp/" + DateTime.Now.ToString("yyyyMMddHHmmss") + extension;
+                exel_url = "../temp/" + DateTime.Now.ToString("yyyyMMddHHmmss") + Guid.NewGuid().ToString("N") + extension;
                 FileUpload1.SaveAs(Server.MapPath(exel_url));
+            }
+            else
+            {
+                Helper.Result(this, "请选择文件");
+                return;
             }
 
             System.Data.DataTable dt = ExcelHelper.ExcelToTable(exel_url);
@@ -172,8 +177,8 @@ namespace profile.profile
 
             // After the insert, the dept text holds the full department path. This update looks it
             // up in hr_dept, stores the id in deptid and replaces dept with deptname. The left
-            // join means rows with no matching department get null in both.
-            string qsql = " update hr_profiles set  dept=deptname,  deptid=hr_dept.id  from hr_profiles left join hr_dept on hr_profiles.dept=hr_dept.fulldeptname where hr_profiles.guid='" + strid + "'";
+            // join means rows with no matching department get a null deptid and keep their dept text.
+            string qsql = " update hr_profiles set  dept=isnull(deptname, dept),  deptid=hr_dept.id  from hr_profiles left join hr_dept on hr_profiles.dept=hr_dept.fulldeptname where hr_profiles.guid='" + strid + "'";
             DBHelper.Instance.ExeNonquery(qsql);
             Helper.Result(this, "操作成功");
         }
