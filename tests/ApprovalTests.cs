@@ -240,12 +240,19 @@ public class ApprovalTests
         Assert.True(Has(List(list, driver, "x").DataSource, id));
         Assert.Contains("Back_AddEdit.aspx?id=" + id, list.GetInfo("0", id, null));
 
-        var edit = new Car.Car.Back_AddEdit();
-        TestHost.Context("Car/Car/Back_AddEdit.aspx", "id=" + id, driver);
-        TestHost.Attach(edit);
-        foreach (string f in new[] { "txt_carinfo", "txt_km1", "txt_km2", "txt_oil", "txt_oilfee", "txt_wxcontent", "txt_wxfee", "txt_backnote" }) TestHost.Set(edit, f, new TextBox());
-        TestHost.Set(edit, "rbl_wxtypes", new RadioButtonList()).Items.Add(new ListItem("洗车") { Selected = true });
-        TestHost.Call(edit, "Page_Load");
+        Func<int, Car.Car.Back_AddEdit> open = uid =>
+        {
+            var page = new Car.Car.Back_AddEdit();
+            TestHost.Context("Car/Car/Back_AddEdit.aspx", "id=" + id, uid);
+            TestHost.Attach(page);
+            foreach (string f in new[] { "txt_carinfo", "txt_km1", "txt_km2", "txt_oil", "txt_oilfee", "txt_wxcontent", "txt_wxfee", "txt_backnote" }) TestHost.Set(page, f, new TextBox());
+            TestHost.Set(page, "rbl_wxtypes", new RadioButtonList()).Items.Add(new ListItem("洗车") { Selected = true });
+            TestHost.Call(page, "Page_Load");
+            return page;
+        };
+        open(User("drivers")); // another driver may not return this car
+        Assert.Equal("/Car/deny.aspx", HttpContext.Current.Response.RedirectLocation);
+        var edit = open(driver);
         Assert.Equal("bus(A1)", Field<TextBox>(edit, "txt_carinfo").Text);
         foreach (var kv in new[] { "txt_km1=1000", "txt_km2=1120.5", "txt_oil=20", "txt_backnote=ok" }) Field<TextBox>(edit, kv.Split('=')[0]).Text = kv.Split('=')[1];
         TestHost.Call(edit, "submit_Click");
@@ -317,11 +324,12 @@ public class ApprovalTests
     [Fact]
     public void A15_Search_FiltersByReasonDispatchAndCancel()
     {
-        int driver = User("drivers");
+        int driver = User("drivers"), marked = TestHost.User("drivers", "<i>{0}</i>");
         int id = App(0, 0, "process=2, audit3status=1, carid=3", 2);
         string reason = Col(id, "reason");
         var all = Search(reason, "all", "all");
         Assert.Contains(Name(driver), Field<Literal>(all, "lt_drivers").Text);
+        Assert.Contains(HttpUtility.HtmlEncode(Name(marked)), Field<Literal>(all, "lt_drivers").Text); // names are shown, not run as markup
         Assert.Equal(1, Field<ListView>(all, "lv_lists").Items.Count);
         Assert.Contains("已经取消", ((Label)Field<ListView>(all, "lv_lists").Items[0].FindControl("lbl_process")).Text);
         Assert.False(((HyperLink)Field<ListView>(all, "lv_lists").Items[0].FindControl("hl_print")).Enabled);

@@ -280,6 +280,15 @@ public class BookingTests
         Assert.Equal("/Car/deny.aspx", Redirect());
         Assert.Equal("1", Col(foreign, "process"));
 
+        // the page opened for an own application, then posted back with the other's id
+        var page = Page(new Car.Car.Delete(), "Car/Car/delete.aspx", "id=" + open, me);
+        TestHost.Call(page, "Page_Load");
+        TestHost.Context("Car/Car/delete.aspx", "id=" + foreign, me);
+        TestHost.Attach(page, true);
+        TestHost.Call(page, "Page_Load");
+        if (Redirect() == null) TestHost.Call(page, "Button1_Click");
+        Assert.Equal("1", Col(foreign, "process"));
+
         int dispatched = App(me, 0, "audit3status=1, audit3uid=1, carid=7, carname=N'轿车'");
         Cancel(dispatched, me);
         Assert.Contains("无法自行取消", Written());

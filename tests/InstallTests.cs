@@ -48,6 +48,16 @@ public class InstallTests
         }
     }
 
+    [Fact] // master cannot be dropped nor made anew: nothing is run into it, and the site is not locked
+    public void DatabaseThatCannotBeCreatedIsRefused()
+    {
+        TestHost.Init();
+        File.Delete(Lock);
+        TestHost.Call(Page("127.0.0.1", "master", "sa", "Sa123456"), "Button1_Click");
+        Assert.False(File.Exists(Lock));
+        Assert.DoesNotContain("Initial Catalog=master", File.ReadAllText(Path.Combine(TestHost.WebRoot, "web.config")));
+    }
+
     [Fact]
     public void EmptyFieldsAreRefused()
     {

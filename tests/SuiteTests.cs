@@ -258,12 +258,18 @@ public class SuiteTests
     public void PasswordReset_WrongOrExpiredCodeRefused()
     {
         string tel = Tel();
-        NewUser("庚", tel);
+        int u = NewUser("庚", tel);
         HttpContext ctx = TestHost.Context("Worklog/getpassword.aspx", "", 0);
         GetPassword("13000000000", "", "txt_getcode_Click");
         Assert.Contains("手机号不存在", TestHost.Written(ctx));
         GetPassword(tel, "", "txt_getcode_Click");
         string code = (string)ctx.Session["code"];
+
+        // the new-password page opened straight after the code was sent, the code not entered
+        var change = TestHost.Attach(new Worklog.chagepwd(), true);
+        TestHost.Set(change, "pwd", new TextBox { Text = "New#45" });
+        TestHost.Call(change, "btn_submit_Click");
+        Assert.Equal(0, UsersHelper.Login(UserName(u), "New#45"));
         GetPassword(tel, code == "000000" ? "111111" : "000000", "btn_getpassword_Click");
         Assert.Contains("验证码错误", TestHost.Written(ctx));
         GetPassword(tel, code, "btn_getpassword_Click"); // the code died with the wrong try

@@ -58,13 +58,13 @@ public class CarHelper
     public static string GetFullUrl(string url)
     {
         var host = "";
-        if (HttpContext.Current.Request.Url.Port == 80)
+        if (HttpContext.Current.Request.Url.IsDefaultPort)
         {
-            host = "http://" + HttpContext.Current.Request.Url.Host + AppHelper.GetAppPath() + url;
+            host = HttpContext.Current.Request.Url.Scheme + "://" + HttpContext.Current.Request.Url.Host + AppHelper.GetAppPath() + url;
         }
         else
         {
-            host = "http://" + HttpContext.Current.Request.Url.Host + ":" + HttpContext.Current.Request.Url.Port + AppHelper.GetAppPath() + url;
+            host = HttpContext.Current.Request.Url.Scheme + "://" + HttpContext.Current.Request.Url.Host + ":" + HttpContext.Current.Request.Url.Port + AppHelper.GetAppPath() + url;
 
         }
 

@@ -62,7 +62,7 @@ public class Sms
 
 
             UTF8Encoding encoding = new UTF8Encoding();
-            byte[] postData = encoding.GetBytes(string.Format(postString, account, password, mobile, content));
+            byte[] postData = encoding.GetBytes(string.Format(postString, HttpUtility.UrlEncode(account), HttpUtility.UrlEncode(password), HttpUtility.UrlEncode(mobile), HttpUtility.UrlEncode(content)));
 
           
             HttpWebRequest myRequest = (HttpWebRequest)WebRequest.Create(url);

@@ -17,6 +17,12 @@ namespace Worklog
 
         protected void btn_submit_Click(object sender, EventArgs e)
         {
+            // 只有在找回密码页输入了正确验证码后才能修改
+            if (Session["code"] == null || Session["uid"] == null || Session["code"].ToString() != Convert.ToString(Session["checkcode"]))
+            {
+                Helper.Result(this, "验证码失效，请重新获取");
+                return;
+            }
             int uid = int.Parse(Session["uid"].ToString());
             string code = Session["code"].ToString();
             string newpwd = pwd.Text;
@@ -28,6 +34,7 @@ namespace Worklog
             
             Session["code"] = null;
             Session["uid"] = null;
+            Session["checkcode"] = null;
             Helper.Result(this, "修改成功");
         }
     }

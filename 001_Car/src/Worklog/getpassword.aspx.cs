@@ -93,6 +93,7 @@ namespace Worklog
                 //判断
                 if (txt_code.Text == Session["code"].ToString())
                 {
+                    Session["checkcode"] = txt_code.Text;
 
                     Response.Redirect("chagepwd.aspx");
 

@@ -96,7 +96,7 @@ namespace Car.BLL
                     car_booklists.endtime, 
                     car_booklists.contactname + '(' + car_booklists.numbers + '人) ' + car_booklists.reason  AS title ";
 
-            str += " from car_booklists   where begintime>'" + startdate + "' and carid=" + catid + " and process<>2 and process<>4   ";
+            str += " from car_booklists   where endtime>'" + startdate + "' and carid=" + catid + " and process<>2 and process<>4   ";
 
             DataSet ds = DBHelper.Instance.ExeDataSet(str);
 

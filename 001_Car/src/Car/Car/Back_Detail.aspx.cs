@@ -17,7 +17,7 @@ namespace Car.Car
             string sql = " select  id, carname+'('+carnum+')' carinfo,isback,backdate,oil,oilfee,km1,km2,wxfee,wxcontent,wxtype,backname,backnote,backdate from car_booklists where id=" + int.Parse(Request.QueryString["id"]);
             var ds = DBHelper.Instance.ExeDataSet(sql);
 
-            _totalkm = (float.Parse(ds.Tables[0].Rows[0]["km2"].ToString()) - float.Parse(ds.Tables[0].Rows[0]["km1"].ToString())).ToString("#.##");
+            _totalkm = (float.Parse(ds.Tables[0].Rows[0]["km2"].ToString()) - float.Parse(ds.Tables[0].Rows[0]["km1"].ToString())).ToString("0.##");
             foreach (Control c in pl_cnt.Controls)
             {
                 if (c is Label)

@@ -19,6 +19,12 @@ namespace Car.Car
             uid = UserHelper.GetUserId;
             username = UserHelper.GetUserName;
             id = int.Parse(Request.QueryString["id"]);
+
+            // 与归还列表相同：非管理员只能归还派给自己的车
+            if (!UserHelper.IsInAnyRoles(ConstVar.Operator) && Convert.ToString(DBHelper.Instance.ExeScalar("select duid from car_booklists where id=" + id)) != uid.ToString())
+            {
+                Response.Redirect("../deny.aspx", true);
+            }
             if (!Page.IsPostBack)
             {
                 var q = DBHelper.Instance.ExeDataSet("select carid,carname,carnum from car_booklists where id=" + id);

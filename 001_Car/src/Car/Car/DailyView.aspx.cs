@@ -72,6 +72,7 @@ namespace Car.Car
 
         protected void DayPilotNavigator1_VisibleRangeChanged(object sender, DayPilot.Web.Ui.Events.Navigator.VisibleRangeChangedEventArgs e)
         {
+            DayPilotNavigator1.DataSource = GetData(e.Start, (e.End - e.Start).Days);
             DayPilotNavigator1.DataBind();
         }
 

@@ -13,7 +13,7 @@
             <td><%# Eval("begintime", "{0:yyyy-MM-dd HH:mm}") %></td>
             <td><%# Eval("name") %></td>
             <td><%# Eval("udept") %></td>
-            <td><%# Eval("udisplayname") %></td>
+            <td><%# HttpUtility.HtmlEncode(Eval("udisplayname")) %></td>
             <td><%# Eval("utel") %></td>
             <td><%# Eval("numbers") %></td>
             <td><%# Eval("from1") %> → <%# Eval("to1") %></td>

@@ -13,7 +13,7 @@
         </table>
     </LayoutTemplate>
     <ItemTemplate>
-        <tr><td><%# Eval("displayname") %></td><td><%# Eval("username") %></td><td><%# Eval("department") %></td><td><%# Eval("hours") %></td></tr>
+        <tr><td><%# HttpUtility.HtmlEncode(Eval("displayname")) %></td><td><%# Eval("username") %></td><td><%# Eval("department") %></td><td><%# Eval("hours") %></td></tr>
     </ItemTemplate>
     <EmptyDataTemplate>没有司机</EmptyDataTemplate>
 </asp:ListView>

@@ -4,12 +4,12 @@
     // 点击名称加入查询框（司机、车辆以分号分隔；部门取一个）
     function _add(id, a) {
         var t = document.getElementById(id);
-        var v = a.innerHTML;
+        var v = a.textContent;
         if ((';' + t.value).indexOf(';' + v + ';') < 0) t.value = t.value + v + ';';
     }
     function _c1(a) { _add('<%= txt_drivers.ClientID %>', a); }
     function _c2(a) { _add('<%= txt_cars.ClientID %>', a); }
-    function _c3(a) { document.getElementById('<%= txt_udept.ClientID %>').value = a.innerHTML; }
+    function _c3(a) { document.getElementById('<%= txt_udept.ClientID %>').value = a.textContent; }
 </script>
 <h3>用车查询</h3>
 <table cellpadding="4">
@@ -46,14 +46,14 @@
         <tr>
             <td><a href="details.aspx?id=<%# Eval("id") %>"><%# Eval("id") %></a></td>
             <td><%# Eval("udept") %></td>
-            <td><%# Eval("udisplayname") %></td>
+            <td><%# HttpUtility.HtmlEncode(Eval("udisplayname")) %></td>
             <td><%# Eval("numbers") %></td>
             <td><%# Eval("begintime", "{0:yyyy-MM-dd HH:mm}") %> ~ <%# Eval("endtime", "{0:yyyy-MM-dd HH:mm}") %></td>
             <td><%# Eval("from1") %> → <%# Eval("to1") %></td>
             <td><%# Eval("reason") %></td>
             <td><%# Eval("carname") %></td>
-            <td><%# Eval("dusername") %></td>
-            <td><%# CarBLLHelper.GetAuditStatus(Eval("audit1status") + "", Eval("audit1name") + "", Eval("audit2status") + "", Eval("audit2name") + "", Eval("audit3status") + "", Eval("audit3name") + "", Eval("process") + "") %></td>
+            <td><%# HttpUtility.HtmlEncode(Eval("dusername")) %></td>
+            <td><%# CarBLLHelper.GetAuditStatus(Eval("audit1status") + "", HttpUtility.HtmlEncode(Eval("audit1name")), Eval("audit2status") + "", HttpUtility.HtmlEncode(Eval("audit2name")), Eval("audit3status") + "", HttpUtility.HtmlEncode(Eval("audit3name")), Eval("process") + "") %></td>
             <td><asp:Label ID="lbl_process" runat="server" /></td>
             <td><asp:HyperLink ID="hl_print" runat="server" Text="打印" Target="_blank" /> <asp:HyperLink ID="hl_cancel" runat="server" Text="取消" /></td>
         </tr>

@@ -33,7 +33,7 @@ namespace Car.Car
 
                 foreach (DataRow row in ds.Tables[0].Rows)
                 {
-                    str = str + "<a href=### onclick=_c1(this) class=_item1>" + row["displayname"] + "</a> ";
+                    str = str + "<a href=### onclick=_c1(this) class=_item1>" + HttpUtility.HtmlEncode(row["displayname"]) + "</a> ";
 
                 }
                 this.lt_drivers.Text = str;
@@ -42,7 +42,7 @@ namespace Car.Car
 
                 foreach (DataRow row in ds.Tables[1].Rows)
                 {
-                    str1 = str1 + "<a href=### onclick=_c2(this) class=_item1>" + row["name"] + "</a> ";
+                    str1 = str1 + "<a href=### onclick=_c2(this) class=_item1>" + HttpUtility.HtmlEncode(row["name"]) + "</a> ";
                     
                 }
                 this.lt_car.Text = str1;
@@ -51,7 +51,7 @@ namespace Car.Car
 
                 foreach (DataRow row in ds.Tables[2].Rows)
                 {
-                    str2 = str2 + "<a href=### onclick=_c3(this) class=_item1>" + row["name"] + "</a> ";
+                    str2 = str2 + "<a href=### onclick=_c3(this) class=_item1>" + HttpUtility.HtmlEncode(row["name"]) + "</a> ";
 
                 }
                 this.lt_depts.Text = str2;
@@ -73,9 +73,10 @@ namespace Car.Car
             {
                 sql = sql + " and  begintime>='" + this.txt_startdate.Text.Replace("'", "''") + "'";
             }
-            if (!string.IsNullOrEmpty(this.txt_enddate.Text))
+            DateTime enddate;
+            if (DateTime.TryParse(this.txt_enddate.Text, out enddate))
             {
-                sql = sql + " and  begintime< '" + DateTime.Parse(this.txt_enddate.Text).AddDays(1).ToString("yyyy-MM-dd") + "'";
+                sql = sql + " and  begintime< '" + enddate.AddDays(1).ToString("yyyy-MM-dd") + "'";
             }
             if (this.txt_udisplayname.Text != "")
             {

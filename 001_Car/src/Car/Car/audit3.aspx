@@ -29,12 +29,12 @@
         <tr>
             <td><a href="details.aspx?id=<%# Eval("id") %>"><%# Eval("id") %></a></td>
             <td><%# Eval("udept") %></td>
-            <td><%# Eval("udisplayname") %></td>
+            <td><%# HttpUtility.HtmlEncode(Eval("udisplayname")) %></td>
             <td><%# Eval("numbers") %></td>
             <td><%# Eval("begintime", "{0:yyyy-MM-dd HH:mm}") %> ~ <%# Eval("endtime", "{0:yyyy-MM-dd HH:mm}") %></td>
             <td><%# Eval("from1") %> → <%# Eval("to1") %></td>
             <td><%# Eval("reason") %></td>
-            <td><%# Eval("appusername") %></td>
+            <td><%# HttpUtility.HtmlEncode(Eval("appusername")) %></td>
             <td><%# Eval("createdate", "{0:yyyy-MM-dd HH:mm}") %></td>
             <td><asp:Label ID="lbl_audit3result" runat="server" Text="待派车" /></td>
             <td><a id="_a_<%# Eval("id") %>" href="Audit3_Audit.aspx?id=<%# Eval("id") %>" onclick="return openaudit(<%# Eval("id") %>)">派车</a></td>

@@ -13,10 +13,10 @@
         <tr>
             <td><%# Eval("id") %></td>
             <td><%# Eval("udept") %></td>
-            <td><%# Eval("udisplayname") %></td>
+            <td><%# HttpUtility.HtmlEncode(Eval("udisplayname")) %></td>
             <td><%# Eval("begintime", "{0:yyyy-MM-dd HH:mm}") %> ~ <%# Eval("endtime", "{0:yyyy-MM-dd HH:mm}") %></td>
             <td><%# Eval("reason") %></td>
-            <td><%# Eval("appusername") %></td>
+            <td><%# HttpUtility.HtmlEncode(Eval("appusername")) %></td>
             <td><a <%# GetInfo(Eval("isback"), Eval("id"), Eval("begintime")) %>><%# Eval("isback").ToString() == "1" ? "已还车，查看" : "还车" %></a></td>
             <td><%# Eval("backnote") %></td>
         </tr>

@@ -34,7 +34,7 @@
         <tr><th>车辆名称</th><th>车牌号</th><th>座位</th><th>状态</th><th>司机</th><th>颜色</th><th>操作</th></tr></HeaderTemplate>
     <ItemTemplate><tr>
         <td><%# Eval("carname") %></td><td><%# Eval("carnum") %></td><td><%# Eval("num") %></td>
-        <td><%# Eval("status") %></td><td><%# Eval("dusername") %></td><td><%# Eval("color") %></td>
+        <td><%# Eval("status") %></td><td><%# HttpUtility.HtmlEncode(Eval("dusername")) %></td><td><%# Eval("color") %></td>
         <td><a href="car_addedit.aspx?id=<%# Eval("id") %>">编辑</a> <a href="Car_Check.aspx?id=<%# Eval("id") %>">年检</a></td>
     </tr></ItemTemplate>
     <FooterTemplate></table></FooterTemplate>

@@ -63,6 +63,10 @@ namespace Car.Car
 
             string sql = "select * from car_lists where id=" + id;
             System.Data.DataSet ds = DBHelper.Instance.ExeDataSet(sql);
+            if (ds.Tables[0].Rows.Count == 0)
+            {
+                return;
+            }
             var tmprow = ds.Tables[0].Rows[0];
 
             txt_carname.Text = tmprow["carname"].ToString();
@@ -75,7 +79,7 @@ namespace Car.Car
 
 
             txt_price.Text = tmprow["price"].ToString();
-            txt_purchasedate.Text = DateTime.Parse(tmprow["purchasedate"].ToString()).ToString("yyyy-MM-d");
+            txt_purchasedate.Text = DateTime.Parse(tmprow["purchasedate"].ToString()).ToString("yyyy-MM-dd");
             txt_color.Text = tmprow["color"].ToString();
 
             
@@ -114,7 +118,7 @@ namespace Car.Car
             string duid = "-1";
             string dusername = "";
 
-            if (ddl_duid.SelectedValue != null)
+            if (ddl_duid.SelectedItem != null)
             {
                 duid = ddl_duid.SelectedItem.Value;
                 dusername= ddl_duid.SelectedItem.Text;
@@ -170,7 +174,7 @@ namespace Car.Car
             string duid = "-1";
             string dusername = "";
 
-            if (ddl_duid.SelectedValue != null)
+            if (ddl_duid.SelectedItem != null)
             {
                 duid = ddl_duid.SelectedItem.Value;
                 dusername = ddl_duid.SelectedItem.Text;

@@ -137,7 +137,7 @@ namespace Car.Car
                             {
                                 colsql = dt + " " + TimeColReation(j);
                                 str1 = dt + " " + TimeColReation(j + 1);
-                                cs = "begintime <= #" + colsql + "#  And endtime>=#" + str1 + "#";
+                                cs = "begintime < #" + str1 + "#  And endtime > #" + colsql + "#";
                             }
                             HtmlTableCell htmltc = new HtmlTableCell();
                             htmltc.Attributes.Add("class", "cell free");
@@ -150,7 +150,7 @@ namespace Car.Car
                                 int cnt = dataView.Count;
                                 for (int n = 0; n < cnt; n++)
                                 {
-                                    text = dataView[n]["contactname"] + " " + dataView[n]["contactdept"] + " " + dataView[n]["contacttel"] + " " + dataView[n]["reason"].ToString();
+                                    text += dataView[n]["contactname"] + " " + dataView[n]["contactdept"] + " " + dataView[n]["contacttel"] + " " + dataView[n]["reason"].ToString() + " ";
 
                                 }
                                 classname = "<div class=contleave title='" + text.Replace("'", "") + "'>&nbsp;</div>";

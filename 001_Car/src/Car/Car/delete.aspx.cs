@@ -26,29 +26,31 @@ namespace Car.Car
             if (!Page.IsPostBack)
             {
                 InitUser();
-               
-                DataSet ds = DBHelper.Instance.ExeDataSet("select * from car_booklists where id=" + id);
+            }
 
-                if (ds.Tables[0].Rows.Count <= 0)
+            // 每次请求（包括回发）都按当前 id 读取申请并检查权限
+            DataSet ds = DBHelper.Instance.ExeDataSet("select * from car_booklists where id=" + id);
+
+            if (ds.Tables[0].Rows.Count <= 0)
+            {
+                Button1.Visible = false;
+                return;
+            }
+
+            DataRow dr = ds.Tables[0].Rows[0];
+
+
+
+            ViewState["appuid"] = dr["appuid"].ToString();
+            ViewState["appusername"] = dr["appusername"].ToString();
+            ViewState["ccemail"] = dr["ccemail"].ToString();
+
+
+            if (int.Parse(dr["appuid"].ToString()) != uid)
+            {
+                if (!isadmin)
                 {
-                    return;
-                }
-
-                DataRow dr = ds.Tables[0].Rows[0];
-
-
-               
-                ViewState["appuid"] = dr["appuid"].ToString();
-                ViewState["appusername"] = dr["appusername"].ToString();
-                ViewState["ccemail"] = dr["ccemail"].ToString();
-               
-           
-                if (int.Parse(dr["appuid"].ToString()) != uid)
-                {
-                    if (!isadmin)
-                    {
-                        Response.Redirect("../deny.aspx", true);
-                    }
+                    Response.Redirect("../deny.aspx", true);
                 }
             }
       

@@ -23,6 +23,10 @@ namespace Car.Car
             if (Request.QueryString["id"] != null)
             {
                 DataSet ds = DBHelper.Instance.ExeDataSet(" select * from car_booklists where id=" + int.Parse(id));
+                if (ds.Tables[0].Rows.Count == 0)
+                {
+                    return;
+                }
                 DataRow dr = ds.Tables[0].Rows[0];
 
            

@@ -35,13 +35,13 @@
             <tr>
                 <td><%# Eval("id") %></td>
                 <td><%# Eval("udept") %></td>
-                <td><%# Eval("udisplayname") %></td>
+                <td><%# HttpUtility.HtmlEncode(Eval("udisplayname")) %></td>
                 <td><%# Eval("reason") %></td>
                 <td><%# Eval("begintime", "{0:yyyy-MM-dd HH:mm}") %></td>
                 <td><%# Eval("endtime", "{0:yyyy-MM-dd HH:mm}") %></td>
                 <td><%# Eval("from1") %> - <%# Eval("to1") %></td>
                 <td><%# Eval("carname") %></td>
-                <td><%# Eval("dusername") %></td>
+                <td><%# HttpUtility.HtmlEncode(Eval("dusername")) %></td>
             </tr>
         </ItemTemplate>
         <EmptyDataTemplate>没有记录</EmptyDataTemplate>

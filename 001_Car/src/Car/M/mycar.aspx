@@ -27,7 +27,7 @@
                 <td><%# Eval("endtime", "{0:yyyy-MM-dd HH:mm}") %></td>
                 <td><%# Eval("from1") %> - <%# Eval("to1") %></td>
                 <td><%# Eval("carname") %></td>
-                <td><%# Eval("dusername") %></td>
+                <td><%# HttpUtility.HtmlEncode(Eval("dusername")) %></td>
                 <td><asp:Label ID="lbl_process" runat="server" /></td>
                 <td><asp:HyperLink ID="hl_print" runat="server" Text="打印" /> <asp:HyperLink ID="hl_cancel" runat="server" Text="取消" /></td>
             </tr>

@@ -81,7 +81,11 @@ namespace Helpdesk.Install
             }
             try
             {
-                CreateDatabase(conn1, db.Text);
+                if (!CreateDatabase(conn1, db.Text))
+                {
+                    Helper.Result(this, "系统无法创建数据库");
+                    return;
+                }
             }
             catch
             {
@@ -127,6 +131,7 @@ namespace Helpdesk.Install
             catch (Exception ex)
             {
                 Response.Write(string.Format("An error occured: {0}", ex.ToString()));
+                return;
             }
             finally
             {
@@ -145,7 +150,11 @@ namespace Helpdesk.Install
                 }
             }
 
-            WriteWebConfig(Server.MapPath("~/web.config"), conn, appname);
+            if (!WriteWebConfig(Server.MapPath("~/web.config"), conn, appname))
+            {
+                Helper.Result(this, "系统无法写入web.config");
+                return;
+            }
             System.IO.File.WriteAllText(Server.MapPath("lock.txt"), "1");
             Response.Redirect("../");
              
@@ -215,7 +224,7 @@ namespace Helpdesk.Install
             string sql = String.Format(@"EXEC msdb.dbo.sp_delete_database_backuphistory @database_name = '{0}'; ALTER DATABASE [{1}] SET SINGLE_USER WITH ROLLBACK IMMEDIATE; DROP DATABASE [{1}]", (dbname ?? "").Replace("'", "''"), (dbname ?? "").Replace("]", "]]"));
             try
             {
-                SqlConnection connection = new SqlConnection(conn);
+                using SqlConnection connection = new SqlConnection(conn);
                 SqlCommand cmd = new SqlCommand(sql);
                 cmd.Connection = connection;
                 connection.Open();
@@ -233,7 +242,7 @@ namespace Helpdesk.Install
             string sql = String.Format(@"CREATE DATABASE [{0}] ", (dbname ?? "").Replace("]", "]]"));
             try
             {
-                SqlConnection connection = new SqlConnection(conn);
+                using SqlConnection connection = new SqlConnection(conn);
                 SqlCommand cmd = new SqlCommand(sql);
                 cmd.Connection = connection;
                 connection.Open();

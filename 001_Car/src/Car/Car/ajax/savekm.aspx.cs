@@ -11,6 +11,10 @@ namespace Car.Car.ajax
     {
         protected void Page_Load(object sender, EventArgs e)
         {
+            if (!UserHelper.IsInAnyRoles(ConstVar.Operator))
+            {
+                return;
+            }
             // 期初里程   13为  carid,   out1,out2,out3,    out4,out5,out6,   out7,out8,out9,   out10,out11,out12
             string year = int.Parse(Request["year"]).ToString();
             string kms = Helper.FormatIds(Request["kms"]);

@@ -74,7 +74,7 @@ namespace Car.m.ajax
             List<Item> items = new List<Item>();
 
             SqlCommand cmd1 = new SqlCommand();
-            SqlConnection cnn0 = new SqlConnection(Helper.GetCon());
+            using SqlConnection cnn0 = new SqlConnection(Helper.GetCon());
             cmd1.Connection = cnn0; cnn0.Open();
 
             foreach (DataRow dr in ds.Tables[0].Rows)
@@ -117,7 +117,7 @@ namespace Car.m.ajax
             List<Item> items = new List<Item>();
 
             SqlCommand cmd1 = new SqlCommand();
-            SqlConnection cnn0 = new SqlConnection(Helper.GetCon());
+            using SqlConnection cnn0 = new SqlConnection(Helper.GetCon());
             cmd1.Connection = cnn0; cnn0.Open();
 
 
