@@ -1,4 +1,4 @@
-<%@ Page Language="C#" AutoEventWireup="true" CodeBehind="staff_export_field.aspx..cs" Inherits="profile.profile.staff_export_field" %>
+<%@ Page Language="C#" AutoEventWireup="true" CodeBehind="staff_export_field.aspx.cs" Inherits="profile.profile.staff_export_field" %>
 <!DOCTYPE html>
 <html>
 <head runat="server">

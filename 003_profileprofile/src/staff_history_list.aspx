@@ -1,4 +1,4 @@
-<%@ Page Language="C#" AutoEventWireup="true" CodeBehind="staff_history_list.aspx..cs" Inherits="profile.profile.staff_history_list" %>
+<%@ Page Language="C#" AutoEventWireup="true" CodeBehind="staff_history_list.aspx.cs" Inherits="profile.profile.staff_history_list" %>
 <!DOCTYPE html>
 <html>
 <head runat="server">

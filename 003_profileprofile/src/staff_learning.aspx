@@ -1,4 +1,4 @@
-<%@ Page Language="C#" AutoEventWireup="true" CodeBehind="staff_learning.aspx..cs" Inherits="profile.profile.staff_learning" %>
+<%@ Page Language="C#" AutoEventWireup="true" CodeBehind="staff_learning.aspx.cs" Inherits="profile.profile.staff_learning" %>
 <!DOCTYPE html>
 <html>
 <head runat="server">
