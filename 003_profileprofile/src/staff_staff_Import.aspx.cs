@@ -110,7 +110,7 @@ namespace profile.profile
             // Accept the edits before the bulk copy reads the rows.
             dt.AcceptChanges();
             
-            // Each entry is {database column, spreadsheet header}. BuckCopy maps from the header
+            // Each entry is {database column, spreadsheet header}. BulkCopy maps from the header
             // to the column, so a header missing from the sheet makes the copy fail.
             List<string[]> list_sql_columns = new List<string[]>();
             list_sql_columns.Add(new string[] { "displayname", "中文姓名" });
@@ -173,7 +173,7 @@ namespace profile.profile
             list_sql_columns.Add(new string[] { "note", "备注" });
             list_sql_columns.Add(new string[] { "leavereason", "离职原因" });
             list_sql_columns.Add(new string[] { "guid", "guid" });
-            BuckCopy("hr_profiles", dt, list_sql_columns);
+            BulkCopy("hr_profiles", dt, list_sql_columns);
 
             // After the insert, the dept text holds the full department path. This update looks it
             // up in hr_dept, stores the id in deptid and replaces dept with deptname. The left
@@ -191,12 +191,11 @@ namespace profile.profile
         /// <summary>
         /// Bulk inserts every row of dtData in one operation. Each list entry maps a source column
         /// (index 1) to a destination column (index 0). KeepIdentity writes identity values from
-        /// the source instead of letting the server generate them. The local dt is not used.
+        /// the source instead of letting the server generate them.
         /// </summary>
-        public void BuckCopy(string strTableName, DataTable dtData, List<string[]> list)
+        public void BulkCopy(string strTableName, DataTable dtData, List<string[]> list)
         {
             string _connstr = Helper.GetCon("connectionString");
-            DataTable dt = new DataTable();
             using (System.Data.SqlClient.SqlBulkCopy bulkCopy = new System.Data.SqlClient.SqlBulkCopy(_connstr, System.Data.SqlClient.SqlBulkCopyOptions.KeepIdentity))
             {
                 bulkCopy.DestinationTableName = strTableName;//The name of the target table on the server  服务端要copy的目标表的名称 
