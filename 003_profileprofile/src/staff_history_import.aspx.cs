@@ -24,7 +24,6 @@ namespace profile.profile
             // case below, so nothing is inserted, but fixData still runs and the success message
             // is still shown.
             string types = Request.QueryString["types"].ToLower();
-            string fileUrl = "";
             string filePath = "";
             if (!FileUpload1.HasFile)
             {
@@ -41,8 +40,7 @@ namespace profile.profile
             // get their own files.
             filePath = "../temp/" + DateTime.Now.ToString("yyyyMMddHHmmss") + Guid.NewGuid().ToString("N") + extension;
             FileUpload1.SaveAs(Server.MapPath(filePath));
-            fileUrl = filePath;
-            System.Data.DataTable dt = ExcelHelper.ExcelToTable(fileUrl);
+            System.Data.DataTable dt = ExcelHelper.ExcelToTable(filePath);
             switch (types)
             {
                 case "edu":
