@@ -21,13 +21,11 @@ start sqlserver dotnet "$ROOT/stubs/SqlServer/bin/SqlServer.dll" --port 1433 --d
 start smtp /usr/bin/python3 -u -m aiosmtpd -n -l 127.0.0.1:2525 -c aiosmtpd.handlers.Debugging
 start sms python3 "$ROOT/stubs/Sms/sms_server.py" 8025 "$RUN/sms.log"
 start ldap bash "$ROOT/stubs/Ldap/start.sh" "$RUN"
-# The profile application (/profile) is rooted at $RUN/webroot/profile: web.config, bin, app_data and temp
-# of 003_profileprofile/src, with its pages in the folder profile (namespace profile.profile), so that the
-# pages' "../temp/" is the application's temp: http://127.0.0.1:8080/profile/profile/staff_staff_Import.aspx
-P="$RUN/webroot/profile"; [ -L "$P" ] && rm "$P"; mkdir -p "$P"
-for f in web.config bin app_data temp; do ln -sfn "$ROOT/003_profileprofile/src/$f" "$P/$f"; done
-ln -sfn "$ROOT/003_profileprofile/src" "$P/profile"
-start fastcgi fastcgi-mono-server4 "/applications=/:$ROOT/001_Car/src,/profile:$P" /socket=tcp:127.0.0.1:9000
+# The profile application (/profile) is 003_profileprofile/src, its pages in the folder profile (namespace
+# profile.profile): http://127.0.0.1:8080/profile/profile/staff_staff_Import.aspx. nginx finds it through the
+# link $RUN/webroot/profile.
+P="$RUN/webroot/profile"; [ -L "$P" ] || rm -rf "$P"; mkdir -p "$RUN/webroot"; ln -sfn "$ROOT/003_profileprofile/src" "$P"
+start fastcgi fastcgi-mono-server4 "/applications=/:$ROOT/001_Car/src,/profile:$ROOT/003_profileprofile/src" /socket=tcp:127.0.0.1:9000
 sed -e "s#@ROOT@#$ROOT#g" -e "s#@RUN@#$RUN#g" "$ROOT/stubs/nginx.conf" > "$RUN/nginx.conf"
 start nginx nginx -c "$RUN/nginx.conf" -g "daemon off; pid $RUN/nginx.pid.tmp;"
 for p in 1433 2525 8025 389 9000 8080; do wait_port $p || exit 1; done

@@ -18,18 +18,18 @@ using profile.profile;
 using Xunit;
 
 // B1–B6: HR profile pages (staff and history import from Excel, history list and export, learning search,
-// export fields, statistics report). The test web root holds the profile pages at /profile, so their
-// "../temp/" is the root's temp/. Excel files are made here with NPOI.
+// export fields, statistics report). The test web root holds the profile application at /profile (its
+// pages at /profile/profile), so their "../temp/" is /profile/temp/. Excel files are made here with NPOI.
 public class ProfileTests
 {
     static string U() { return TestHost.U(); }
 
     public ProfileTests()
     {
-        TestHost.Context("profile/reporting_intro.aspx");
+        TestHost.Context("profile/profile/reporting_intro.aspx");
     }
 
-    static readonly string[] StaffHeads = File.ReadAllLines(Path.Combine(TestHost.Repo, "003_profileprofile/src/staff_staff_Import.aspx.cs"))
+    static readonly string[] StaffHeads = File.ReadAllLines(Path.Combine(TestHost.Repo, "003_profileprofile/src/profile/staff_staff_Import.aspx.cs"))
         .Select(l => Regex.Match(l, "new string\\[\\] \\{ \"\\w+\", \"([^\"]+)\" \\}")).Where(m => m.Success && m.Groups[1].Value != "guid")
         .Select(m => m.Groups[1].Value).ToArray();
 
@@ -64,7 +64,7 @@ public class ProfileTests
         byte[] head = Encoding.UTF8.GetBytes("--" + B + "\r\nContent-Disposition: form-data; name=\"FileUpload1\"; filename=\"" + file + "\"\r\nContent-Type: application/octet-stream\r\n\r\n");
         byte[] tail = Encoding.UTF8.GetBytes("\r\n--" + B + "--\r\n");
         ms.Write(head, 0, head.Length); ms.Write(data ?? new byte[0], 0, data == null ? 0 : data.Length); ms.Write(tail, 0, tail.Length);
-        TestHost.Context("profile/" + aspx, query, 1, "multipart/form-data; boundary=" + B, ms.ToArray());
+        TestHost.Context("profile/profile/" + aspx, query, 1, "multipart/form-data; boundary=" + B, ms.ToArray());
         TestHost.Attach(page, true);
         page.Controls.Add(TestHost.Set(page, "FileUpload1", new FileUpload()));
         return page;
@@ -92,7 +92,7 @@ public class ProfileTests
     public void B1_StaffImport_BulkCopiesTheSheet_MapsTheDept_EmptyDatesNull()
     {
         string u = U(), full = "总部/人事" + u;
-        TestHost.Context("profile/staff_staff_Import.aspx");
+        TestHost.Context("profile/profile/staff_staff_Import.aspx");
         TestHost.Exec(TestHost.Con, "insert into hr_dept (deptname, fulldeptname) values (N'人事" + u + "', N'" + full + "')");
         byte[] x = Excel(true, StaffHeads, Row(StaffHeads, "中文姓名", "张" + u, "员工号", "S" + u, "员工部门", full, "员工状态", "在职", "入职日期", "2024-03-05", "学历", "本科"),
             Row(StaffHeads, "中文姓名", "李" + u, "员工号", "T" + u, "员工部门", "无此部门", "员工状态", "在职"));
@@ -153,14 +153,14 @@ public class ProfileTests
 
     static T Page<T>(T page, string aspx, string query, bool postBack) where T : Page
     {
-        TestHost.Context("profile/" + aspx, query);
+        TestHost.Context("profile/profile/" + aspx, query);
         return TestHost.Attach(page, postBack);
     }
 
     // the SelectCommand of a page's SqlDataSource, run with the given parameter values
     static DataTable Select(string aspx, params string[] pars)
     {
-        string markup = File.ReadAllText(Path.Combine(TestHost.Repo, "003_profileprofile/src", aspx));
+        string markup = File.ReadAllText(Path.Combine(TestHost.Repo, "003_profileprofile/src/profile", aspx));
         var cmd = new SqlCommand(Regex.Match(markup, "SelectCommand=\"([^\"]*)\"").Groups[1].Value, new SqlConnection(TestHost.Con));
         for (int i = 0; i < pars.Length; i += 2) cmd.Parameters.AddWithValue(pars[i], pars[i + 1]);
         var dt = new DataTable();
@@ -186,7 +186,7 @@ public class ProfileTests
         TestHost.Call(page, "Export");
         string file = HttpContext.Current.Response.RedirectLocation;
         Assert.Matches("temp/[0-9a-f-]{36}\\.xlsx$", file);
-        DataTable back = ExcelHelper.ExcelToTable("~/temp/" + Path.GetFileName(file));
+        DataTable back = ExcelHelper.ExcelToTable("~/profile/temp/" + Path.GetFileName(file));
         Assert.Equal(1, back.Rows.Count);
         Assert.Equal("中工" + u, back.Rows[0]["技术职称"]);
         Assert.Equal("员工L" + u, back.Rows[0]["姓名"]);
@@ -203,7 +203,7 @@ public class ProfileTests
         TestHost.Set(page, "txt_dept", new TextBox());
         TestHost.Set(page, "txt_key", new TextBox());
         TestHost.Call(page, "Export");
-        DataTable back = ExcelHelper.ExcelToTable("~/temp/" + Path.GetFileName(HttpContext.Current.Response.RedirectLocation));
+        DataTable back = ExcelHelper.ExcelToTable("~/profile/temp/" + Path.GetFileName(HttpContext.Current.Response.RedirectLocation));
         Assert.Equal("嘉奖|500|加班", back.Rows[0]["奖惩类别"] + "|" + back.Rows[0]["奖惩金额"] + "|" + back.Rows[0]["奖惩原因"]);
 
         var header = new GridViewRow(0, 0, DataControlRowType.Header, DataControlRowState.Normal);
