@@ -51,9 +51,6 @@ public class staff_export_field : System.Web.UI.Page
 
     protected void btn_update_Click(object sender, EventArgs e)
     {
-        string[] keyused = new string[] { };
-        string[] valueused = new string[] { };
-
         List<string> named  = new List<string>();  //name
         List<string> valued = new List<string>();   //value
         foreach (ListItem li in cbl_fileds.Items)
@@ -70,8 +67,6 @@ public class staff_export_field : System.Web.UI.Page
                 valued.Add("");
             }
         }
-        keyused = named.ToArray();
-        valueused = valued.ToArray();
         //修改xml，默认的筛选字段
         DataTable dt_used = Helper.ReadConfigXml(xmlused);
         // Keying on "name" lets Rows.Find locate an existing field so it is updated in place
@@ -83,17 +78,17 @@ public class staff_export_field : System.Web.UI.Page
         {
             // Fields missing from the used file are appended, so new fields in the full list get
             // stored on the first save.
-            DataRow dr = dt_used.Rows.Find(keyused[i]);
+            DataRow dr = dt_used.Rows.Find(named[i]);
             if (dr == null)
             {
                 dr = dt_used.NewRow();
-                dr["name"] = keyused[i];
+                dr["name"] = named[i];
                 dr["value"] = valued[i];
                 dt_used.Rows.Add(dr);
             }
             else
             {
-                dr["value"] = valueused[i];
+                dr["value"] = valued[i];
             }
         }
 
