@@ -91,15 +91,15 @@ group by displayname ,department  ,users_users.uid
         string[] dirs = System.IO.File.ReadAllLines(HttpContext.Current.Server.MapPath(@"~/app_data/audit_text_cn2.txt"));
         DataSet ds = GetAuditUser(UserHelper.GetUserId);
 
-        DataTable dtnotme = ds.Tables[0];
-        DataTable dtme = ds.Tables[1];
-        DataTable dtadmin = ds.Tables[2];
+        DataTable dtme = ds.Tables[0];
+        DataTable dtadmin = ds.Tables[1];
+        DataTable dtnotme = ds.Tables[2];
         DataTable dt_audit = ds.Tables[3];
 
         ListItem pli = new ListItem(dirs[0], "");
         pli.Attributes.Add("style", "color:orange");
         ddl_to.Items.Add(pli);
-        foreach (DataRow r in dtnotme.Rows)
+        foreach (DataRow r in dtme.Rows)
         {
             ddl_to.Items.Add(new ListItem(r["displayname"].ToString(), r["uid"].ToString()));
 
@@ -109,7 +109,7 @@ group by displayname ,department  ,users_users.uid
         li.Attributes.Add("style", "color:orange");
         ddl_to.Items.Add(li);
 
-        foreach (DataRow r in dtme.Rows)
+        foreach (DataRow r in dtadmin.Rows)
         {
             ddl_to.Items.Add(new ListItem(r["displayname"].ToString(), r["uid"].ToString()));
 
@@ -121,7 +121,7 @@ group by displayname ,department  ,users_users.uid
         li3.Attributes.Add("style", "color:orange");
 
         ddl_to.Items.Add(li3);
-        foreach (DataRow r in dtadmin.Rows)
+        foreach (DataRow r in dtnotme.Rows)
         {
             ddl_to.Items.Add(new ListItem(r["displayname"].ToString(), r["uid"].ToString()));
 
