@@ -88,7 +88,7 @@ group by displayname ,department  ,users_users.uid
 
 
 
-        string[] dirs = System.IO.File.ReadAllLines(HttpContext.Current.Server.MapPath(@"~/app_data/audit_text_cn2.txt"));
+        string[] titles = System.IO.File.ReadAllLines(HttpContext.Current.Server.MapPath(@"~/app_data/audit_text_cn2.txt"));
         DataSet ds = GetAuditUser(UserHelper.GetUserId);
 
         DataTable dtme = ds.Tables[0];
@@ -96,7 +96,7 @@ group by displayname ,department  ,users_users.uid
         DataTable dtnotme = ds.Tables[2];
         DataTable dt_audit = ds.Tables[3];
 
-        ListItem pli = new ListItem(dirs[0], "");
+        ListItem pli = new ListItem(titles[0], "");
         pli.Attributes.Add("style", "color:orange");
         ddl_to.Items.Add(pli);
         foreach (DataRow r in dtme.Rows)
@@ -104,7 +104,7 @@ group by displayname ,department  ,users_users.uid
             ddl_to.Items.Add(new ListItem(r["displayname"].ToString(), r["uid"].ToString()));
 
         }
-        var li = new ListItem(dirs[1], "");
+        var li = new ListItem(titles[1], "");
 
         li.Attributes.Add("style", "color:orange");
         ddl_to.Items.Add(li);
@@ -116,7 +116,7 @@ group by displayname ,department  ,users_users.uid
         }
 
 
-        var li3 = new ListItem(dirs[2], "");
+        var li3 = new ListItem(titles[2], "");
 
         li3.Attributes.Add("style", "color:orange");
 
@@ -129,10 +129,10 @@ group by displayname ,department  ,users_users.uid
 
 
 
-        var li2 = new ListItem(dirs[3], "");
+        var li4 = new ListItem(titles[3], "");
 
-        li2.Attributes.Add("style", "color:orange");
-        ddl_to.Items.Add(li2);
+        li4.Attributes.Add("style", "color:orange");
+        ddl_to.Items.Add(li4);
 
         foreach (DataRow r in dt_audit.Rows)
         {
