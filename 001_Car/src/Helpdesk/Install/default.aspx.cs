@@ -25,7 +25,7 @@ namespace Helpdesk.Install
 
         }
 
-        protected void Button1_Click(object sender, System.EventArgs ee)
+        protected void Button1_Click(object sender, System.EventArgs e)
         {
             string appname = Request.ApplicationPath;
             if (!appname.EndsWith("/"))
