@@ -31,9 +31,9 @@ namespace Worklog
         {
             Session["code"] = null;
             Session["uid"] = null;
-            string username = txt_mobile.Text;
+            string mobile = txt_mobile.Text;
 
-            if (username.Length != 11)
+            if (mobile.Length != 11)
             {
                 Helper.Result(this, "手机号码必须是11位");
 
@@ -44,9 +44,8 @@ namespace Worklog
 
                 int uid = 0;
 
-                string str = "select uid,username,displayname from users_users where tel='" + username.Replace("'", "''") + "'";
-                SqlDataReader userDataReader = DBHelper.Instance.ExeDataReader(str);
-                System.Web.HttpContext context = System.Web.HttpContext.Current;
+                string sql = "select uid,username,displayname from users_users where tel='" + mobile.Replace("'", "''") + "'";
+                SqlDataReader userDataReader = DBHelper.Instance.ExeDataReader(sql);
                 userDataReader.Read();
                 if (userDataReader.HasRows)
                 {
