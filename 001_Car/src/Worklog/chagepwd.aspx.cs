@@ -24,7 +24,6 @@ namespace Worklog
                 return;
             }
             int uid = int.Parse(Session["uid"].ToString());
-            string code = Session["code"].ToString();
             string newpwd = pwd.Text;
             
             

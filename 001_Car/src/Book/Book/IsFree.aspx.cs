@@ -16,7 +16,6 @@ namespace Book.Book
             int carid = int.Parse(Request["carid"]);
             DateTime start = DateTime.Parse(Request["start"]);
             DateTime end = DateTime.Parse(Request["end"]);
-            string mod = Request["mod"];
 
 
 
