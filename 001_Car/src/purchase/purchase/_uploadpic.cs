@@ -43,8 +43,8 @@ namespace purchase.purchase
 
             Name = Name + fileExt;
 
-            string saveUrl = mapPath + Name;
-            uploadFiles[0].SaveAs(saveUrl);
+            string savePath = mapPath + Name;
+            uploadFiles[0].SaveAs(savePath);
 
           string  res = "{\"jsonrpc\" : \"2.0\", \"result\" :\"" + HttpContext.Current.Server.HtmlEncode(fileName) + "\", \"id\" : \"" + HttpContext.Current.Server.HtmlEncode(path + Name) + "\"}";
             HttpContext.Current.Response.Write(res);
