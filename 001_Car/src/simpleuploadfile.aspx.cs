@@ -35,7 +35,7 @@ public class SimlpeUploadFile : System.Web.UI.Page
         var attr = "";
         var t = DateTime.Now.ToString("yyMMddHHmmss");
         var divnewid = "div_" + t;
-        var cid = (Request.QueryString["cid"]);
+        var cid = Request.QueryString["cid"];
         attr = "window.opener.AddAttach('" + HttpUtility.JavaScriptStringEncode(cid) + "','" + divnewid + "','" + HttpUtility.JavaScriptStringEncode(fileurl) + "','"
             + HttpUtility.JavaScriptStringEncode(file) + "'); self.close();";
 
