@@ -465,8 +465,8 @@ INSERT INTO  [car_booklists]
 
                     if (isSendMobile)
                     {
-                        var touid = CarSendMail.GetAdminMobile();
-                        Sms.SendMobile(touid, subject, true, false);
+                        var phone = CarSendMail.GetAdminMobile();
+                        Sms.SendMobile(phone, subject, true, false);
                     }
                 }
             }
