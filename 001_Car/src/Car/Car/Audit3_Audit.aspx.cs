@@ -130,8 +130,8 @@ namespace Car.Car
             {
                 DateTime b = DateTime.Parse(lbl_begintime.Text);
                 DateTime e = DateTime.Parse(lbl_endtime.Text);
-                string driver = " select  COUNT(*) from car_booklists  where (not( endtime<='" + b + "' or begintime>='" + e + "')) and process in (1,3,5) and audit3status=1 and  duid=" + ddl_driver.SelectedItem.Value + " ; ";
-                int cnt = int.Parse(DBHelper.Instance.ExeScalar(driver) + "");
+                string driverbooking = " select  COUNT(*) from car_booklists  where (not( endtime<='" + b + "' or begintime>='" + e + "')) and process in (1,3,5) and audit3status=1 and  duid=" + ddl_driver.SelectedItem.Value + " ; ";
+                int cnt = int.Parse(DBHelper.Instance.ExeScalar(driverbooking) + "");
                 string name = ddl_driver.SelectedItem.Text;
 
                 txt_noticemobile.Text = name.Split('(')[1].Split(')')[0];
@@ -211,12 +211,12 @@ namespace Car.Car
                 string carid = dr_car["id"].ToString();
                 string carname = dr_car["carname"].ToString();
                 string carnum = dr_car["carnum"].ToString();
-                string drivercolor = dr_car["color"].ToString();
+                string carcolor = dr_car["color"].ToString();
                 string duid = dr_driver["uid"].ToString();
                 string dusername = dr_driver["displayname"].ToString();
                 string dtel = dr_driver["tel"].ToString();
                 par = new SqlParameter[]{ new SqlParameter("@id", id),
-                    new SqlParameter("@carid",carid),new SqlParameter("@carname",carname),new SqlParameter("@carcolor",drivercolor),new SqlParameter("@carnum",carnum),
+                    new SqlParameter("@carid",carid),new SqlParameter("@carname",carname),new SqlParameter("@carcolor",carcolor),new SqlParameter("@carnum",carnum),
                     new SqlParameter("@duid",duid),new SqlParameter("@dusername",dusername),new SqlParameter("@dtel",dtel),
                     new SqlParameter("@audit3date",DateTime.Now),new SqlParameter("@audit3note",note),new SqlParameter("@audit3status","1"),new SqlParameter("@audit3name",username),new SqlParameter("@audit3uid",uid),
                     new SqlParameter("@audit3dept",dept)};
@@ -228,19 +228,19 @@ namespace Car.Car
                     updatesql = " select begintime,endtime,udisplayname, udept, utel, from1,to1 from car_booklists where id=" + id;
                     SqlDataReader rd = DBHelper.Instance.ExeDataReader(updatesql);
                     rd.Read();
-                    string messagesql = rd["udept"].ToString() + rd["udisplayname"] + "(" + rd["utel"] + ")于" + DateTime.Parse(rd["begintime"].ToString()).ToString("yyyy-MM-dd HH:mm") +
+                    string message = rd["udept"].ToString() + rd["udisplayname"] + "(" + rd["utel"] + ")于" + DateTime.Parse(rd["begintime"].ToString()).ToString("yyyy-MM-dd HH:mm") +
                         "~" + DateTime.Parse(rd["endtime"].ToString()).ToString("yyyy-MM-dd HH:mm") + "用车(" + carnum + ")，从" + rd["from1"] +
                         "到" + rd["to1"].ToString();
                     rd.Close();
-                    Sms.SendMobile(txt_noticemobile.Text, messagesql, true, false);
+                    Sms.SendMobile(txt_noticemobile.Text, message, true, false);
                 }
 
                 if (Sms.IsSendMobile)
                 {
                     string smobile = txt_contacttel.Text;
-                    string messagesql = "";
-                    messagesql = messagesql = "您的申请用车已批，指派司机" + dusername + "(" + dtel + "),车号" + carname + "(" + carnum + ")";
-                    Sms.SendMobile(smobile, messagesql, true, false);
+                    string message = "";
+                    message = "您的申请用车已批，指派司机" + dusername + "(" + dtel + "),车号" + carname + "(" + carnum + ")";
+                    Sms.SendMobile(smobile, message, true, false);
                 }
             }
             string tip = "<script>" + "    parent.document.getElementById('_a_" + id + "').style.display = 'none';     var index = parent.layer.getFrameIndex(window.name); parent.layer.close(index); </script>";
