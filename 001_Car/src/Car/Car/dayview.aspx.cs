@@ -37,10 +37,9 @@ namespace Car.Car
         }
         public DataTable GetData(string dt)
         {
-            DataTable data = new DataTable();
             string safeDt = (dt ?? "").Replace("'", "''");
             string selectSql = " select contactname,contactdept,contacttel,from1,to1,from2,to2,carid,reason, begintime,endtime  from car_booklists where DateDiff(DAY, begintime,'" + safeDt + "') =0 and process<>2 and process<4 ";
-            return data = DBHelper.Instance.ExeDataSet(selectSql).Tables[0];
+            return DBHelper.Instance.ExeDataSet(selectSql).Tables[0];
         }
         private void CountWeekAndDay(string dt, DataTable room, DataTable bookData)
         {
@@ -53,8 +52,8 @@ namespace Car.Car
             string classname = "";
             string cs = "";
             string carid = "";
-            string str1 = "";
-            string colsql = "";
+            string colend = "";
+            string colstart = "";
 
             for (int i = 0; i <= row; i++)
             {
@@ -135,9 +134,9 @@ namespace Car.Car
                             }
                             else
                             {
-                                colsql = dt + " " + TimeColReation(j);
-                                str1 = dt + " " + TimeColReation(j + 1);
-                                cs = "begintime < #" + str1 + "#  And endtime > #" + colsql + "#";
+                                colstart = dt + " " + TimeColReation(j);
+                                colend = dt + " " + TimeColReation(j + 1);
+                                cs = "begintime < #" + colend + "#  And endtime > #" + colstart + "#";
                             }
                             HtmlTableCell htmltc = new HtmlTableCell();
                             htmltc.Attributes.Add("class", "cell free");
