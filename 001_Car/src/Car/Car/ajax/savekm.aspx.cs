@@ -21,7 +21,7 @@ namespace Car.Car.ajax
 
 
             string[] kmarr = kms.Split(',');
-            int cyear = kmarr.Length / 13;  // 循环
+            int carcount = kmarr.Length / 13;  // 循环
 
             string upsql = @" delete from car_km where year="+year;
             DBHelper.Instance.ExeNonquery(upsql);
@@ -29,26 +29,26 @@ namespace Car.Car.ajax
 
             int index = 0;
             string carid = "0";  // 车id
-            int monthkm = 1;  // 月
+            int month = 1;  // 月
 
-            int ll = 0;  // 值索引
+            int kmindex = 0;  // 值索引
 
-            for (int i = 0; i < cyear; i++)
+            for (int i = 0; i < carcount; i++)
             {
-                monthkm = 1;
+                month = 1;
                 index = i * 13;  // 取整数位取车id
                 carid = kmarr[index]; // 车id
-                ll = index + 1;  // 第一月
+                kmindex = index + 1;  // 第一月
                 foreach (string km in kmarr)
                 {
-                    if (monthkm <= 12)
+                    if (month <= 12)
                     {
-                        if (kmarr[ll] != "0")
+                        if (kmarr[kmindex] != "0")
                         {
-             upsql += @" insert into car_km(carid,year,month,km) values ("+carid+@","+year+@","+monthkm+@","+kmarr[ll]+@") ;  ";
+             upsql += @" insert into car_km(carid,year,month,km) values ("+carid+@","+year+@","+month+@","+kmarr[kmindex]+@") ;  ";
                         }
-                        ll++;
-                        monthkm++;  // 月
+                        kmindex++;
+                        month++;  // 月
                     }
                     else
                     {
