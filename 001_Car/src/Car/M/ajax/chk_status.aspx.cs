@@ -85,10 +85,10 @@ namespace Car.m.ajax
                 
                 cmd1.CommandText = @"select count(*)  from car_booklists   where  not (@end<=begintime   or @start>=endtime )   and   (process=1 or process=3 or process=5) and   audit3status=1 and carid=" + dr["id"];
                 cmd1.Parameters.Clear();
-                cmd1.Parameters.AddWithValue("@end", (object)_end ?? "");
-                cmd1.Parameters.AddWithValue("@start", (object)_start ?? "");
+                cmd1.Parameters.AddWithValue("@end", _end ?? "");
+                cmd1.Parameters.AddWithValue("@start", _start ?? "");
                 string chk = Convert.ToString(cmd1.ExecuteScalar());
-                if (chk.ToString() == "0")
+                if (chk == "0")
                 {
                     item.status = "空闲";
                 }
@@ -129,10 +129,10 @@ namespace Car.m.ajax
 
                 cmd1.CommandText = @"select count(*)  from car_booklists   where  not (@end<=begintime   or @start>=endtime )   and   (process=1 or process=3 or process=5) and   audit3status=1 and duid=" + dr["id"];
                 cmd1.Parameters.Clear();
-                cmd1.Parameters.AddWithValue("@end", (object)_end ?? "");
-                cmd1.Parameters.AddWithValue("@start", (object)_start ?? "");
+                cmd1.Parameters.AddWithValue("@end", _end ?? "");
+                cmd1.Parameters.AddWithValue("@start", _start ?? "");
                 string chk = Convert.ToString(cmd1.ExecuteScalar());
-                if (chk.ToString() == "0")
+                if (chk == "0")
                 {
                     item.status = "空闲";
                 }
