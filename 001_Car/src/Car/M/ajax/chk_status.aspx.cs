@@ -73,9 +73,9 @@ namespace Car.m.ajax
             
             List<Item> items = new List<Item>();
 
-            SqlCommand cmd1 = new SqlCommand();
-            using SqlConnection cnn0 = new SqlConnection(Helper.GetCon());
-            cmd1.Connection = cnn0; cnn0.Open();
+            SqlCommand cmd = new SqlCommand();
+            using SqlConnection cnn = new SqlConnection(Helper.GetCon());
+            cmd.Connection = cnn; cnn.Open();
 
             foreach (DataRow dr in ds.Tables[0].Rows)
             {
@@ -83,11 +83,11 @@ namespace Car.m.ajax
                 item.id = dr["id"].ToString();
                 item.name = dr["name"].ToString();
                 
-                cmd1.CommandText = @"select count(*)  from car_booklists   where  not (@end<=begintime   or @start>=endtime )   and   (process=1 or process=3 or process=5) and   audit3status=1 and carid=" + dr["id"];
-                cmd1.Parameters.Clear();
-                cmd1.Parameters.AddWithValue("@end", _end ?? "");
-                cmd1.Parameters.AddWithValue("@start", _start ?? "");
-                string chk = Convert.ToString(cmd1.ExecuteScalar());
+                cmd.CommandText = @"select count(*)  from car_booklists   where  not (@end<=begintime   or @start>=endtime )   and   (process=1 or process=3 or process=5) and   audit3status=1 and carid=" + dr["id"];
+                cmd.Parameters.Clear();
+                cmd.Parameters.AddWithValue("@end", _end ?? "");
+                cmd.Parameters.AddWithValue("@start", _start ?? "");
+                string chk = Convert.ToString(cmd.ExecuteScalar());
                 if (chk == "0")
                 {
                     item.status = "空闲";
@@ -101,7 +101,7 @@ namespace Car.m.ajax
                 items.Add(item);
             }
 
-            cnn0.Close();
+            cnn.Close();
             return items;
         }
 
@@ -116,9 +116,9 @@ namespace Car.m.ajax
             
             List<Item> items = new List<Item>();
 
-            SqlCommand cmd1 = new SqlCommand();
-            using SqlConnection cnn0 = new SqlConnection(Helper.GetCon());
-            cmd1.Connection = cnn0; cnn0.Open();
+            SqlCommand cmd = new SqlCommand();
+            using SqlConnection cnn = new SqlConnection(Helper.GetCon());
+            cmd.Connection = cnn; cnn.Open();
 
 
             foreach (DataRow dr in ds.Tables[0].Rows)
@@ -127,11 +127,11 @@ namespace Car.m.ajax
                 item.id = dr["id"].ToString();
                 item.name = dr["name"].ToString();
 
-                cmd1.CommandText = @"select count(*)  from car_booklists   where  not (@end<=begintime   or @start>=endtime )   and   (process=1 or process=3 or process=5) and   audit3status=1 and duid=" + dr["id"];
-                cmd1.Parameters.Clear();
-                cmd1.Parameters.AddWithValue("@end", _end ?? "");
-                cmd1.Parameters.AddWithValue("@start", _start ?? "");
-                string chk = Convert.ToString(cmd1.ExecuteScalar());
+                cmd.CommandText = @"select count(*)  from car_booklists   where  not (@end<=begintime   or @start>=endtime )   and   (process=1 or process=3 or process=5) and   audit3status=1 and duid=" + dr["id"];
+                cmd.Parameters.Clear();
+                cmd.Parameters.AddWithValue("@end", _end ?? "");
+                cmd.Parameters.AddWithValue("@start", _start ?? "");
+                string chk = Convert.ToString(cmd.ExecuteScalar());
                 if (chk == "0")
                 {
                     item.status = "空闲";
@@ -145,7 +145,7 @@ namespace Car.m.ajax
                 items.Add(item);
             }
 
-            cnn0.Close();
+            cnn.Close();
 
             return items;
         }
