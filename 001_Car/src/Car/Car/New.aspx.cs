@@ -100,13 +100,13 @@ namespace Car.Car
             string reason = txt_reason.Text;
             string numbers = txt_num.Text;
             //time
-            string b_tmp=txt_startdate.Text+" "+ddl_starttime.SelectedValue;
-            string e_tmp= txt_enddate.Text + " " + ddl_endtime.SelectedValue;
+            string starttext=txt_startdate.Text+" "+ddl_starttime.SelectedValue;
+            string endtext= txt_enddate.Text + " " + ddl_endtime.SelectedValue;
             DateTime starttime,endtime;
             try
             {
-                starttime = Convert.ToDateTime(b_tmp);
-                endtime = Convert.ToDateTime(e_tmp);
+                starttime = Convert.ToDateTime(starttext);
+                endtime = Convert.ToDateTime(endtext);
             }
             catch (Exception)
             {
