@@ -27,15 +27,15 @@ namespace Car.m
         public string m = "";
         protected void Page_Load(object sender, EventArgs e)
         {
-            string[] ss = File.ReadAllLines(Server.MapPath("~/app_data/mantain.txt"));
+            string[] lines = File.ReadAllLines(Server.MapPath("~/app_data/mantain.txt"));
             
-            string ids = ss[0]+" "+ss[1];
+            string items = lines[0]+" "+lines[1];
 
-            foreach (string id in ids.Split(' '))
+            foreach (string item in items.Split(' '))
             {
-                if (id != "")
+                if (item != "")
                 {
-                    m += "{ text: '" + id + @"' }, ";
+                    m += "{ text: '" + item + @"' }, ";
                 }
             }
    
