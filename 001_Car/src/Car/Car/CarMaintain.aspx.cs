@@ -33,13 +33,13 @@ namespace Car.Car
                 {
                     string[] lines = File.ReadAllLines(Server.MapPath("~/app_data/mantain.txt"));
 
-                    string ts1 = "<br>";
+                    string typelinks = "<br>";
                     foreach (var t in lines[0].Split(' '))
                     {
-                        ts1 = ts1 + "<a href=### onclick=_c(this) >" + t + "</a> ";
+                        typelinks = typelinks + "<a href=### onclick=_c(this) >" + t + "</a> ";
 
                     }
-                    lt_m1.Text = ts1;
+                    lt_m1.Text = typelinks;
 
                     string moneys = "<br>";
                     foreach (var m in lines[1].Split(' '))
