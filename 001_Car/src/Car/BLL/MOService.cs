@@ -84,7 +84,7 @@ namespace Car.BLL
             return false;
         }
 
-        public static DataTable GetOutlookCalendar(int catid, DateTime dt)
+        public static DataTable GetOutlookCalendar(int carid, DateTime dt)
         {
             //获取查询的开始日期
             string startdate = dt.ToString("yyyy-MM-dd HH:mm:ss");
@@ -96,7 +96,7 @@ namespace Car.BLL
                     car_booklists.endtime, 
                     car_booklists.contactname + '(' + car_booklists.numbers + '人) ' + car_booklists.reason  AS title ";
 
-            str += " from car_booklists   where endtime>'" + startdate + "' and carid=" + catid + " and process<>2 and process<>4   ";
+            str += " from car_booklists   where endtime>'" + startdate + "' and carid=" + carid + " and process<>2 and process<>4   ";
 
             DataSet ds = DBHelper.Instance.ExeDataSet(str);
 
