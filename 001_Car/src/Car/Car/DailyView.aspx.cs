@@ -47,13 +47,13 @@ namespace Car.Car
         private DataTable GetData(DateTime start, int days)
         {
             string querystart = start.ToString("yyyy-MM-dd HH:mm:ss");
-            string startend = start.AddDays(days).ToString("yyyy-MM-dd HH:mm:ss");
+            string queryend = start.AddDays(days).ToString("yyyy-MM-dd HH:mm:ss");
 
-            string sqlWhere = "";
+            string sql = "";
 
-            sqlWhere = " select    reason AS title, carid , id  ,begintime, endtime   from car_booklists  WHERE   begintime>='" + querystart + "' and process<>'2' and process<>'4'    ";
+            sql = " select    reason AS title, carid , id  ,begintime, endtime   from car_booklists  WHERE   begintime>='" + querystart + "' and process<>'2' and process<>'4'    ";
 
-            return DBHelper.Instance.ExeDataSet(sqlWhere).Tables[0];
+            return DBHelper.Instance.ExeDataSet(sql).Tables[0];
 
         }
 
