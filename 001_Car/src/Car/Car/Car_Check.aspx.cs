@@ -44,9 +44,9 @@ namespace Car.Car
                               		    		};
         
 			/// 新增记录
-			string cmdText1 = @"   insert into car_check(carid,njusername,money,njdate,expiredate,uid,username,note)
+			string cmdText = @"   insert into car_check(carid,njusername,money,njdate,expiredate,uid,username,note)
   values (@carid,@njusername,@money,@njdate,@expiredate,@uid,@username,@note) ";
-            DBHelper.Instance.ExeNonquery(cmdText1, para);
+            DBHelper.Instance.ExeNonquery(cmdText, para);
 
             Helper.Result(Page, "操作成功", Request.RawUrl);
         }
