@@ -27,9 +27,9 @@ namespace Car.Car
             }
             if (!Page.IsPostBack)
             {
-                var q = DBHelper.Instance.ExeDataSet("select carid,carname,carnum from car_booklists where id=" + id);
+                var ds = DBHelper.Instance.ExeDataSet("select carid,carname,carnum from car_booklists where id=" + id);
 
-                var myrow = q.Tables[0].Rows[0];
+                var myrow = ds.Tables[0].Rows[0];
 
 
                 txt_carinfo.Text = myrow["carname"] + "(" + myrow["carnum"] + ")";
