@@ -49,7 +49,7 @@ namespace Car.Car
             string weekday = "";
             int day = 0;
             string text = "";
-            string classname = "";
+            string cellhtml = "";
             string cs = "";
             string carid = "";
             string colend = "";
@@ -152,8 +152,8 @@ namespace Car.Car
                                     text += dataView[n]["contactname"] + " " + dataView[n]["contactdept"] + " " + dataView[n]["contacttel"] + " " + dataView[n]["reason"].ToString() + " ";
 
                                 }
-                                classname = "<div class=contleave title='" + text.Replace("'", "") + "'>&nbsp;</div>";
-                                htmltc.Controls.Add(new LiteralControl(classname));
+                                cellhtml = "<div class=contleave title='" + text.Replace("'", "") + "'>&nbsp;</div>";
+                                htmltc.Controls.Add(new LiteralControl(cellhtml));
                                 htmltc.Attributes.Add("class", "cell busy");
                                 htmltr.Cells.Add(htmltc);
                             }
