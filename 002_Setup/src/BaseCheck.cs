@@ -23,9 +23,9 @@ namespace Setup
                 try
                 {
                     lbl.Text = "";
-                    string vr5 = Common.Root + @"\inetsrv\inetmgr.exe";
-                    lbl.Text = vr5;
-                    if (File.Exists(vr5) == true)
+                    string inetmgrPath = Common.Root + @"\inetsrv\inetmgr.exe";
+                    lbl.Text = inetmgrPath;
+                    if (File.Exists(inetmgrPath) == true)
                         return true;
                     else
                         return false;
@@ -48,21 +48,21 @@ namespace Setup
                 {
                     // The batch file path is relative to AppName, which itself resolves against
                     // the current directory.
-                    string ChangMssql = "";
+                    string batchFile = "";
                     if (isSqlExpress)
                     {
-                        ChangMssql = Path.Combine(Common.AppName, "app_data", "MSSQLEXPRESS.BAT");
+                        batchFile = Path.Combine(Common.AppName, "app_data", "MSSQLEXPRESS.BAT");
                     }
                     else
                     {
-                        ChangMssql = Path.Combine(Common.AppName, "app_data", "MSSQL.BAT");
+                        batchFile = Path.Combine(Common.AppName, "app_data", "MSSQL.BAT");
                     }
                     System.Diagnostics.Process proc = new System.Diagnostics.Process();
                     // Shell execute is off so CreateNoWindow takes effect and the batch file runs
                     // hidden. WaitForExit blocks until the script ends, so later steps see its
                     // changes. Failures are only logged.
                     proc.StartInfo.UseShellExecute = false;
-                    proc.StartInfo.FileName = ChangMssql;
+                    proc.StartInfo.FileName = batchFile;
                     proc.StartInfo.CreateNoWindow = true;
                     proc.Start();
                     proc.WaitForExit();
@@ -91,17 +91,17 @@ namespace Setup
                 string dbName = Common.EscapeSqlIdentifier(db);
                 // This batch creates the login or resets its password if it already exists, so
                 // running setup again updates the password instead of failing.
-                string sql3 = " \r\nUSE master \r\nIF NOT EXISTS (SELECT * FROM master.dbo.syslogins WHERE loginname = N'" + loginLiteral + "') \r\nBEGIN \r\n        create login [" + loginName + "] with password='" + pwdLiteral + "' \r\nEND  \r\nelse\r\nbegin\r\n alter login [" + loginName + "] with password='" + pwdLiteral + "' \r\nend\r\n \r\n";
-                string sql2 = " ALTER LOGIN [" + loginName + "] ENABLE ;   ";
-                string sql4 = " \r\nUSE [" + dbName + "] \r\nEXEC sp_grantdbaccess N'" + loginLiteral + "'";
-                string sql5 = " \r\nUSE [" + dbName + "] \r\nEXEC sp_addrolemember N'db_owner', N'" + loginLiteral + "'  ";
+                string createLoginSql = " \r\nUSE master \r\nIF NOT EXISTS (SELECT * FROM master.dbo.syslogins WHERE loginname = N'" + loginLiteral + "') \r\nBEGIN \r\n        create login [" + loginName + "] with password='" + pwdLiteral + "' \r\nEND  \r\nelse\r\nbegin\r\n alter login [" + loginName + "] with password='" + pwdLiteral + "' \r\nend\r\n \r\n";
+                string enableLoginSql = " ALTER LOGIN [" + loginName + "] ENABLE ;   ";
+                string grantAccessSql = " \r\nUSE [" + dbName + "] \r\nEXEC sp_grantdbaccess N'" + loginLiteral + "'";
+                string addRoleSql = " \r\nUSE [" + dbName + "] \r\nEXEC sp_addrolemember N'db_owner', N'" + loginLiteral + "'  ";
                 // Each statement runs on its own connection inside its own try, so one failure is
                 // logged and the later steps still run. The order matters: the login must exist
                 // before it is enabled, and the database user must exist before it joins db_owner.
                 try
                 {
                     using SqlConnection db1 = new SqlConnection(conn);
-                    SqlCommand command1 = new SqlCommand(sql3);
+                    SqlCommand command1 = new SqlCommand(createLoginSql);
                     command1.Connection = db1;
                     db1.Open();
                     command1.ExecuteNonQuery();
@@ -114,7 +114,7 @@ namespace Setup
                 try
                 {
                     using SqlConnection db1 = new SqlConnection(conn);
-                    SqlCommand command1 = new SqlCommand(sql2);
+                    SqlCommand command1 = new SqlCommand(enableLoginSql);
                     command1.Connection = db1;
                     db1.Open();
                     command1.ExecuteNonQuery();
@@ -127,7 +127,7 @@ namespace Setup
                 try
                 {
                     using SqlConnection db1 = new SqlConnection(conn);
-                    SqlCommand command1 = new SqlCommand(sql4);
+                    SqlCommand command1 = new SqlCommand(grantAccessSql);
                     command1.Connection = db1;
                     db1.Open();
                     command1.ExecuteNonQuery();
@@ -141,7 +141,7 @@ namespace Setup
                 try
                 {
                     using SqlConnection db1 = new SqlConnection(conn);
-                    SqlCommand command1 = new SqlCommand(sql5);
+                    SqlCommand command1 = new SqlCommand(addRoleSql);
                     command1.Connection = db1;
                     db1.Open();
                     command1.ExecuteNonQuery();
