@@ -24,13 +24,13 @@ namespace Setup
                 // The relative file name resolves against the current directory. Append mode
                 // creates the file if it is missing.
                 FileStream fs = new FileStream("errorlog.txt", FileMode.Append);
-                StreamWriter m_streamWriter = new StreamWriter(fs);
+                StreamWriter streamWriter = new StreamWriter(fs);
 
-                m_streamWriter.WriteLine("****************************************************************");
-                m_streamWriter.WriteLine("日期:" + DateTime.Now);
-                m_streamWriter.WriteLine("日志：" + msg);
-                m_streamWriter.WriteLine("****************************************************************");
-                m_streamWriter.Close();
+                streamWriter.WriteLine("****************************************************************");
+                streamWriter.WriteLine("日期:" + DateTime.Now);
+                streamWriter.WriteLine("日志：" + msg);
+                streamWriter.WriteLine("****************************************************************");
+                streamWriter.Close();
             }
             catch
             {
@@ -248,12 +248,12 @@ namespace Setup
             try
             {
                 bool ret = false;
-                XmlDocument mXmlDocument = new XmlDocument();
+                XmlDocument xmlDocument = new XmlDocument();
                 // With the resolver set to null, no external DTDs or entities are fetched while
                 // loading.
-                mXmlDocument.XmlResolver = null;
-                mXmlDocument.Load(FileName);
-                foreach (XmlNode node in mXmlDocument["configuration"]["connectionStrings"].ChildNodes)
+                xmlDocument.XmlResolver = null;
+                xmlDocument.Load(FileName);
+                foreach (XmlNode node in xmlDocument["configuration"]["connectionStrings"].ChildNodes)
                 {
 
                     if (node.Name == "add")
@@ -271,7 +271,7 @@ namespace Setup
 
                 // The file is saved even when no entry matched, and false is then returned. A
                 // missing connectionStrings element throws and also returns false.
-                mXmlDocument.Save(FileName);
+                xmlDocument.Save(FileName);
 
                 return ret;
             }
