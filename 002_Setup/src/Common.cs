@@ -286,26 +286,25 @@ namespace Setup
         {
             try
             {
-                string s = connectionstring;
-                string[] ss;
-                ss = s.Split(';');
+                string[] parts;
+                parts = connectionstring.Split(';');
                 string server;
                 string database;
 
 
-                foreach (string sss in ss)
+                foreach (string part in parts)
                 {
 
-                    if (sss.ToLower().IndexOf("server") >= 0)
+                    if (part.ToLower().IndexOf("server") >= 0)
                     {
 
-                        server = sss.Split('=')[1].Trim();
+                        server = part.Split('=')[1].Trim();
 
                     }
-                    else if (sss.ToLower().IndexOf("database") >= 0)
+                    else if (part.ToLower().IndexOf("database") >= 0)
                     {
 
-                        database = sss.Split('=')[1].Trim();
+                        database = part.Split('=')[1].Trim();
 
                     }
 
@@ -327,13 +326,12 @@ namespace Setup
         /// <param name="con">连接地址</param>
         public static bool RunSql(string sqlpath, string con)
         {
-            string filePath = sqlpath;
 
             SqlConnection con1 = null;
 
             try
             {
-                using (StreamReader sr = new StreamReader(filePath))
+                using (StreamReader sr = new StreamReader(sqlpath))
                 {
                     con1 = new SqlConnection(con);
                     con1.Open();
