@@ -44,15 +44,15 @@ namespace Setup
 
         private void linkLabel1_LinkClicked(object sender, LinkLabelLinkClickedEventArgs e)
         {
-            string iis = "http://help.example/p/iis-guide-win7.html";
+            string url = "http://help.example/p/iis-guide-win7.html";
 
-            System.Diagnostics.Process.Start(iis);
+            System.Diagnostics.Process.Start(url);
         }
 
         private void linkLabel2_LinkClicked(object sender, LinkLabelLinkClickedEventArgs e)
         {
-            string win7 = "http://help.example/p/iis-guide-win2008.html";
-            System.Diagnostics.Process.Start(win7);
+            string url = "http://help.example/p/iis-guide-win2008.html";
+            System.Diagnostics.Process.Start(url);
         }
     }
 }
