@@ -20,13 +20,13 @@ namespace Setup
         {
             lbl_path.Text = @"HKEY_LOCAL_MACHINE\SOFTWARE\Microsoft\NET Framework Setup\NDP\v4\Full";
             Microsoft.Win32.RegistryKey local = Microsoft.Win32.Registry.LocalMachine;
-            Microsoft.Win32.RegistryKey def = local.OpenSubKey(@"SOFTWARE\Microsoft\NET Framework Setup\NDP\", false);
+            Microsoft.Win32.RegistryKey ndpKey = local.OpenSubKey(@"SOFTWARE\Microsoft\NET Framework Setup\NDP\", false);
 
             // A missing v4\Full key or Release value, or a value that is not a number, throws and
             // lands in the catch. That shows as a failed check, not as an old version.
             try
             {
-                int release = Int32.Parse(def.OpenSubKey(@"v4\full").GetValue("Release").ToString());
+                int release = Int32.Parse(ndpKey.OpenSubKey(@"v4\full").GetValue("Release").ToString());
                 // Thresholds must stay in descending order because the first one reached picks the
                 // label. For example, 394802 shows "4.6.2", not "4.6.1". Anything below 378389
                 // counts as not installed.
